@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Timberborn.AssetSystem;
+using Timberborn.SerializationSystem;
+using UnityEngine;
+
+namespace Timberborn.BlueprintSystem.Editor
+{
+  public static class BlueprintElementFactory
+  {
+    /// <summary>
+    /// Built once from every loaded assembly. Two editors declaring the same TargetType make
+    /// ToDictionary throw during this class's static initialization.
+    /// </summary>
+    private static readonly Dictionary<Type, Type> CustomEditorTypes = BlueprintElementFactory.GetCustomEditorTypes();
+
+    public static BlueprintElement Create(
+      Type type,
+      object initialValue,
+      string name,
+      BlueprintElement parent)
+    {
+      try
+      {
+        // The value is set before Initialize so OnInitialize sees the initial value.
+        BlueprintElement element = BlueprintElementFactory.CreateUnsafe(type, parent, name);
+        (element as IValueOwner)?.SetValueWithoutNotifying(initialValue);
+        element.Initialize(name, parent);
+        return element;
+      }
+      catch (Exception ex)
+      {
+        Debug.LogError((object) ex);
+        // On failure the error element is neither initialized nor attached to the parent.
+        return (BlueprintElement) new ErrorBlueprintElement();
+      }
+    }
+
+    private static BlueprintElement CreateUnsafe(
+      Type type,
+      BlueprintElement parent,
+      string name)
+    {
+      // Order matters. Exact types and custom editors win over the generic fallbacks below, so an
+      // enum or serializable type with a custom editor gets that editor.
+      switch (type)
+      {
+        case null:
+          return BlueprintElementFactory.CreateGenericElement(type, typeof (PrimitiveBlueprintElement<>));
+        // Checked before the general ImmutableArray case.
+        case Type type1 when type1 == typeof (System.Collections.Immutable.ImmutableArray<Blueprint>):
+          return (BlueprintElement) new ChildrenRootWrapperBlueprintElement();
+        case Type type2 when type2 == typeof (Blueprint):
+          // Only a parentless Blueprint becomes the root. A child Blueprint whose name contains
+          // the nested keyword becomes a nested element.
+          return parent == null ? (BlueprintElement) new RootBlueprintElement() : (name.Contains(JsonKeywords.Nested) ? (BlueprintElement) new NestedBlueprintElement() : (BlueprintElement) new ChildRootBlueprintElement());
+        case Type type3 when type3 == typeof (SerializedObject):
+          return (BlueprintElement) new ChildRootBlueprintElement();
+        case Type type4 when BlueprintElementFactory.CustomEditorTypes.TryGetValue(type4, out Type customEditorType):
+          return BlueprintElementFactory.CreateCustomElement(customEditorType);
+        case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (System.Collections.Immutable.ImmutableArray<>):
+          // The element is built for the item type, not the array type.
+          return BlueprintElementFactory.CreateGenericElement(((IEnumerable<Type>) type.GenericTypeArguments).First<Type>(), typeof (ArrayBlueprintElement<>));
+        case {} when type.IsEnum:
+          return BlueprintElementFactory.CreateGenericElement(type, typeof (EnumBlueprintElement<>));
+        case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (AssetRef<>):
+          return BlueprintElementFactory.CreateGenericElement(((IEnumerable<Type>) type.GenericTypeArguments).First<Type>(), typeof (AssetRefBlueprintElement<>));
+        case {} when type.IsSerializable:
+          return BlueprintElementFactory.CreateGenericElement(type, typeof (ObjectBlueprintElement<>));
+        default:
+          return BlueprintElementFactory.CreateGenericElement(type, typeof (PrimitiveBlueprintElement<>));
+      }
+    }
+
+    private static Dictionary<Type, Type> GetCustomEditorTypes()
+    {
+      return ((IEnumerable<Assembly>) AppDomain.CurrentDomain.GetAssemblies()).SelectMany<Assembly, Type>((Func<Assembly, IEnumerable<Type>>) (assembly => (IEnumerable<Type>) assembly.GetTypes())).Where<Type>((Func<Type, bool>) (type => (Attribute) type.GetCustomAttribute(typeof (CustomBlueprintEditorAttribute)) != (Attribute) null)).ToDictionary<Type, Type, Type>((Func<Type, Type>) (type => type.GetCustomAttribute<CustomBlueprintEditorAttribute>().TargetType), (Func<Type, Type>) (type => type));
+    }
+
+    /// <summary>
+    /// Needs a public parameterless constructor.
+    /// </summary>
+    private static BlueprintElement CreateCustomElement(Type customEditorType)
+    {
+      if (Activator.CreateInstance(customEditorType) is BlueprintElement element)
+        return element;
+      throw new InvalidOperationException($"{customEditorType} must inherit from BlueprintElement");
+    }
+
+    private static BlueprintElement CreateGenericElement(Type valueType, Type elementType)
+    {
+      return (BlueprintElement) Activator.CreateInstance(elementType.MakeGenericType(valueType));
+    }
+  }
+}

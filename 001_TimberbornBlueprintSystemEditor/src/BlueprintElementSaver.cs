@@ -1,0 +1,82 @@
+using Timberborn.AssetSystem;
+using Timberborn.AssetSystem.Editor;
+using Timberborn.SerializationSystem;
+using UnityEditor;
+using UnityEngine;
+
+namespace Timberborn.BlueprintSystem.Editor
+{
+  internal class BlueprintElementSaver
+  {
+    /// <summary>
+    /// Prefix of every undo name recorded here. BlueprintEditor matches on it.
+    /// </summary>
+    public static readonly string RedoName = "Update blueprint";
+    
+    private readonly BlueprintEditorAsset _blueprintEditorEditorAsset;
+    private readonly SerializedObjectReaderWriter _serializedObjectReaderWriter = new SerializedObjectReaderWriter(new JsonMerger());
+    /// <summary>
+    /// Created lazily once and shared by all savers.
+    /// </summary>
+    private static BlueprintDeserializer blueprintDeserializer;
+
+    public RootBlueprintElement RootBlueprintElement { get; }
+
+    private BlueprintElementSaver(
+      RootBlueprintElement rootBlueprintElement,
+      BlueprintEditorAsset blueprintEditorAsset)
+    {
+      this.RootBlueprintElement = rootBlueprintElement;
+      this._blueprintEditorEditorAsset = blueprintEditorAsset;
+    }
+
+    [MenuItem("Timberborn/Resave all blueprints", false, 250)]
+    public static void ResaveAllBlueprints()
+    {
+      foreach (string findAsset in AssetDatabase.FindAssets("t:BlueprintAsset"))
+      {
+        string assetPath = AssetDatabase.GUIDToAssetPath(findAsset);
+        BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(assetPath);
+        if ((UnityEngine.Object) asset != (UnityEngine.Object) null)
+        {
+          BlueprintImporter atPath = AssetImporter.GetAtPath(assetPath) as BlueprintImporter;
+          // Blueprints with validation disabled are left untouched.
+          if (atPath != null && !atPath.DisableBlueprintValidation)
+            BlueprintElementSaver.Create(asset).Save();
+        }
+      }
+    }
+
+    public static BlueprintElementSaver Create(BlueprintAsset blueprintAsset)
+    {
+      if (blueprintDeserializer == null)
+        blueprintDeserializer = BlueprintEditorServicesFactory.CreateBlueprintDeserializer();
+
+      BlueprintFileBundle singleBundle = BlueprintFileBundle.CreateSingle(blueprintAsset);
+      Blueprint instance = blueprintDeserializer.DeserializeSafe(singleBundle);
+      // If building fails, the factory returns an error element and this cast throws.
+      RootBlueprintElement rootBlueprintElement = (RootBlueprintElement) BlueprintElementFactory.Create(typeof (Blueprint), (object) instance, blueprintAsset.Name, (BlueprintElement) null);
+      // Each saver wraps the asset anew, which adds another OnValidated handler.
+      BlueprintEditorAsset blueprintEditorAsset = new BlueprintEditorAsset(blueprintAsset);
+      return new BlueprintElementSaver(rootBlueprintElement, blueprintEditorAsset);
+    }
+
+    public void Save()
+    {
+            SerializedObject serializedObject = (SerializedObject) this.RootBlueprintElement.GetSerializableValue();
+      this.Save(this._serializedObjectReaderWriter.WriteJson(serializedObject));
+    }
+
+    public void Save(string content)
+    {
+      BlueprintAsset blueprintAsset = this._blueprintEditorEditorAsset.BlueprintAsset;
+      // Unchanged content records no undo step and causes no write.
+      if (content == blueprintAsset.Content)
+                return;
+      // Recorded before the content changes, so undo restores the previous text.
+      Undo.RecordObject((UnityEngine.Object) blueprintAsset, $"{BlueprintElementSaver.RedoName} {blueprintAsset.Path}");
+      this._blueprintEditorEditorAsset.SetContentAndSave(content);
+      EditorUtility.SetDirty((UnityEngine.Object) blueprintAsset);
+    }
+  }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using Timberborn.Common;
+
+namespace Timberborn.BlueprintSystem.Editor;
+
+/// <summary>
+/// Registry of preview toggles created lazily on first query, kept sorted by ordinal label order.
+/// </summary>
+public static class BlueprintPreviewToggles
+{
+  private static readonly List<BlueprintPreviewToggle> PreviewToggles = new List<BlueprintPreviewToggle>();
+
+  public static event Action OnEntriesChanged;
+
+  /// <summary>
+  /// Labels are unique. An unknown label registers a toggle, re-sorts and notifies listeners, so
+  /// the overlay grows as preview code asks for toggles.
+  /// </summary>
+  public static bool Get(string label)
+  {
+    foreach (BlueprintPreviewToggle previewToggle in BlueprintPreviewToggles.PreviewToggles)
+    {
+      if (previewToggle.Label == label)
+        return previewToggle.Value;
+    }
+    BlueprintPreviewToggle previewToggle1 = BlueprintPreviewToggle.Create(label);
+    BlueprintPreviewToggles.PreviewToggles.Add(previewToggle1);
+    BlueprintPreviewToggles.PreviewToggles.Sort((Comparison<BlueprintPreviewToggle>) ((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal)));
+    Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
+    if (onEntriesChanged != null)
+      onEntriesChanged();
+    return previewToggle1.Value;
+  }
+
+  /// <summary>
+  /// Notifies even when the list was already empty so listeners always clear their UI.
+  /// </summary>
+  public static void Clear()
+  {
+    BlueprintPreviewToggles.PreviewToggles.Clear();
+    Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
+    if (onEntriesChanged == null)
+      return;
+    onEntriesChanged();
+  }
+
+  public static ReadOnlyList<BlueprintPreviewToggle> Toggles => BlueprintPreviewToggles.PreviewToggles.AsReadOnlyList<BlueprintPreviewToggle>();
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEditor;
+using UnityEditor.Build.Profile;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Timberborn.BlueprintSystem.Editor;
+
+internal static class EditorBlueprintsReimporter
+{
+  private static readonly string BuildProfileKey = "Timberborn.BuildProfile";
+
+  /// <summary>
+  /// Runs after each domain reload; reimports only when the active build profile name differs from
+  /// the stored one.
+  /// </summary>
+  [InitializeOnLoadMethod]
+  public static void ReimportIfStale()
+  {
+    // No active profile is stored as an empty string.
+    string name = ((Object) BuildProfile.GetActiveBuildProfile())?.name ?? string.Empty;
+    string @string = EditorPrefs.GetString(EditorBlueprintsReimporter.BuildProfileKey, string.Empty);
+    if (name == @string)
+      return;
+    EditorBlueprintsReimporter.Reimport();
+    // Stored after the reimport so a failure during it retries on the next reload.
+    EditorPrefs.SetString(EditorBlueprintsReimporter.BuildProfileKey, name);
+  }
+
+  private static void Reimport()
+  {
+    // Only blueprints under Assets/Editor/Resources/ are force-reimported.
+    foreach (string asset in ((IEnumerable<string>) AssetDatabase.FindAssets("t:BlueprintAsset")).Select<string, string>(new Func<string, string>(AssetDatabase.GUIDToAssetPath)).Where<string>((Func<string, bool>) (path => path.StartsWith("Assets/Editor/Resources/"))))
+      AssetDatabase.ImportAsset(asset, ImportAssetOptions.ForceUpdate);
+    AssetDatabase.Refresh();
+  }
+}

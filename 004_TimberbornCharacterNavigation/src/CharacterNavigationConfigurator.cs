@@ -1,0 +1,26 @@
+using Bindito.Core;
+using Timberborn.TemplateInstantiation;
+
+namespace Timberborn.CharacterNavigation
+{
+  /// <summary>
+  /// Registers a transient Navigator and a template module so every Character gets its own
+  /// Navigator decorator.
+  /// </summary>
+  [Context("Game")]
+  internal class CharacterNavigationConfigurator : Configurator
+  {
+    protected override void Configure()
+    {
+      Bind<Navigator>().AsTransient();
+      MultiBind<TemplateModule>().ToProvider(ProvideTemplateModule).AsSingleton();
+    }
+
+    private static TemplateModule ProvideTemplateModule()
+    {
+      TemplateModule.Builder obj = new();
+      obj.AddDecorator<Characters.Character, Navigator>();
+      return obj.Build();
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using Timberborn.BlueprintSystem;
+
+namespace Timberborn.BuilderHubSystem
+{
+  /// <summary>
+  /// Marker spec: its presence on a blueprint triggers the builder hub decorators.
+  /// </summary>
+  public record BuilderHubSpec : ComponentSpec
+  {
+  }
+}

@@ -1,0 +1,41 @@
+using UnityEditor;
+using UnityEngine;
+
+namespace Timberborn.BlockSystem.Editor
+{
+  /// <summary>
+  /// Shows only the entrance toggle while there is no entrance.
+  /// </summary>
+  [CustomPropertyDrawer(typeof(EntranceBlockSpec))]
+  public class EntranceBlockSpecPropertyDrawer : PropertyDrawer
+  {
+    public override void OnGUI(Rect position, SerializedProperty property, GUIContent label)
+    {
+      SerializedProperty serializedProperty = property.FindPropertyRelative("_hasEntrance");
+      SerializedProperty serializedProperty2 = property.FindPropertyRelative("_coordinates");
+      bool boolValue = serializedProperty.boolValue;
+      EditorGUI.BeginProperty(position, label, property);
+      if (boolValue)
+      {
+        EditorGUI.PropertyField(position, property, label, includeChildren: true);
+      }
+      else
+      {
+        // Zeroes the hidden coordinates so no stale position is kept while the entrance is off.
+        serializedProperty2.vector3IntValue = Vector3Int.zero;
+        EditorGUI.PropertyField(position, serializedProperty, label, includeChildren: true);
+      }
+      EditorGUI.EndProperty();
+    }
+
+    public override float GetPropertyHeight(SerializedProperty property, GUIContent label)
+    {
+      // Must match OnGUI: one line for the toggle alone, full height when the children are drawn.
+      if (!property.FindPropertyRelative("_hasEntrance").boolValue)
+      {
+        return EditorGUIUtility.singleLineHeight;
+      }
+      return EditorGUI.GetPropertyHeight(property, label, includeChildren: true);
+    }
+  }
+}
