@@ -1,5 +1,4 @@
 using System;
-using Timberborn.CommandLine;
 using UnityEngine;
 
 namespace Timberborn.SettingsSystem
@@ -109,5 +108,19 @@ namespace Timberborn.SettingsSystem
         /// Updates the LocalizationLanguage setting.
         /// </summary>
         public void UpdateLocalizationLanguage(string newValue);
+
+        /// <summary>
+        /// Reads a stored string, or the given default when the key was never set.
+        /// </summary>
+        public string GetSafeString(string key, string defaultValue);
+
+        public void SetString(string key, string value);
+
+        /// <summary>
+        /// Reads a stored flag, or the given default when the key was never set.
+        /// </summary>
+        public bool GetBool(string key, bool defaultValue);
+
+        public void SetBool(string key, bool value);
     }
 }

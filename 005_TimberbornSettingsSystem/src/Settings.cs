@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Timberborn.SettingsSystem
 {
@@ -13,6 +14,7 @@ namespace Timberborn.SettingsSystem
         private float cameraSensitivity;
         private bool invertMouseY;
         private string localizationLanguage;
+        private readonly Dictionary<string, object> values = new();
 
         public bool Debug { get; }
         public event EventHandler<SettingChangedEventArgs<float>> SoundsVolumeChanged;
@@ -66,6 +68,16 @@ namespace Timberborn.SettingsSystem
             localizationLanguage = newValue;
         }
         
+        public string GetSafeString(string key, string defaultValue) =>
+            values.TryGetValue(key, out object value) && value is string text ? text : defaultValue;
+
+        public void SetString(string key, string value) => values[key] = value;
+
+        public bool GetBool(string key, bool defaultValue) =>
+            values.TryGetValue(key, out object value) && value is bool flag ? flag : defaultValue;
+
+        public void SetBool(string key, bool value) => values[key] = value;
+
         /// <summary>
         /// Uses object.Equals, so strings compare by content and null equals null. For example,
         /// updating from null to null raises nothing, while null to "en" does. Boxed float.Equals

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
+using Timberborn.BehaviorSystem;
 using Timberborn.Buildings;
 using Timberborn.EntitySystem;
 using Timberborn.Navigation;
+using Timberborn.PrioritySystem;
 using Timberborn.WorkSystem;
 
 namespace Timberborn.BuilderHubSystem
@@ -25,6 +27,21 @@ namespace Timberborn.BuilderHubSystem
     {
       // Requires a BuildingAccessible component on the same entity.
       this._accessible = this.GetComponent<BuildingAccessible>().Accessible;
+    }
+
+    public override Decision Decide(BehaviorAgent agent)
+    {
+      // Higher priorities first; within a priority, the providers in their sorted order.
+      foreach (Priority priority in Enum.GetValues<Priority>().OrderByDescending(priority => priority))
+      {
+        foreach (IBuilderJobProvider provider in this._providers)
+        {
+          Decision decision = provider.GetJob(this._accessible, agent, priority).decision;
+          if (!decision.ShouldReleaseNow)
+            return decision;
+        }
+      }
+      return Decision.ReleaseNow();
     }
   }
 }

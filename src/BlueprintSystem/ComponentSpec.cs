@@ -1,0 +1,9 @@
+namespace Timberborn.BlueprintSystem
+{
+  /// <summary>
+  /// The data of one component, as a blueprint holds it.
+  /// </summary>
+  public record ComponentSpec
+  {
+  }
+}

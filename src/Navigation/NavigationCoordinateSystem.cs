@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Timberborn.Navigation
+{
+  public static class NavigationCoordinateSystem
+  {
+    /// <summary>
+    /// The grid cell holding a world position: grid x, y, z is world x, z, y, floored.
+    /// </summary>
+    public static Vector3Int WorldToGridInt(Vector3 worldCoordinates)
+    {
+      return Vector3Int.FloorToInt(new Vector3(worldCoordinates.x, worldCoordinates.z, worldCoordinates.y));
+    }
+  }
+}
