@@ -1,8 +1,6 @@
 // Stand-in for the engine's UnityEngine.Component, Behaviour and MonoBehaviour: parts of a game
 // object; the host calls a MonoBehaviour's Awake when it is added and its Update and LateUpdate once
 // a frame (see EngineLoop).
-using System.Reflection;
-
 namespace UnityEngine
 {
   public class Component : Object
@@ -33,12 +31,6 @@ namespace UnityEngine
 
   public class MonoBehaviour : Behaviour
   {
-    internal void RunAwake() => Call("Awake");
-
-    internal void Call(string message)
-    {
-      MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-      method?.Invoke(this, null);
-    }
+    internal void RunAwake() => CallMessage("Awake");
   }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
       foreach (string message in new[] { "Update", "LateUpdate" })
       {
         foreach (MonoBehaviour behaviour in behaviours.Where(behaviour => behaviour && behaviour.isActiveAndEnabled))
-          behaviour.Call(message);
+          behaviour.CallMessage(message);
       }
       FrameCount++;
     }

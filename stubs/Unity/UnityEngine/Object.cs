@@ -1,6 +1,7 @@
 // Stand-in for the engine's UnityEngine.Object: a named object that tests false once it is destroyed
 // or missing, as the engine's own objects do.
-using System.Collections.Generic;
+using System;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -39,6 +40,13 @@ namespace UnityEngine
 
     private protected virtual void OnDestroyed()
     {
+    }
+
+    /// <summary>Host side: calls an engine message (Awake, OnValidate, LateUpdate, …) when the object has it.</summary>
+    internal void CallMessage(string message)
+    {
+      MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+      method?.Invoke(this, null);
     }
 
     private static bool IsNull(Object obj) => (object) obj == null || obj._destroyed;

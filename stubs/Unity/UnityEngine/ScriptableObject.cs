@@ -1,7 +1,6 @@
 // Stand-in for the engine's UnityEngine.ScriptableObject: a data object made by CreateInstance,
 // whose Awake and OnEnable run when it is made.
 using System;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,10 +18,6 @@ namespace UnityEngine
     }
 
     /// <summary>Host side: calls an engine message (Awake, OnEnable, OnValidate, …) when the object has it.</summary>
-    public void SendMessage(string message)
-    {
-      MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-      method?.Invoke(this, null);
-    }
+    public void SendMessage(string message) => CallMessage(message);
   }
 }
