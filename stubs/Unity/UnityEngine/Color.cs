@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-  [Serializable]
   public struct Color : IEquatable<Color>
   {
     public float r;
@@ -34,6 +33,8 @@ namespace UnityEngine
     public static Color gray => new(0.5f, 0.5f, 0.5f);
     public static Color grey => gray;
     public static Color clear => new(0, 0, 0, 0);
+    public static Color darkViolet => new(0.5803922f, 0, 0.827451f);
+    public static Color darkOrange => new(1, 0.5490196f, 0);
 
     public static Color operator *(Color c, float d) => new(c.r * d, c.g * d, c.b * d, c.a * d);
     public static bool operator ==(Color x, Color y) => x.Equals(y);

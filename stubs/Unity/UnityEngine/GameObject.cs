@@ -70,6 +70,23 @@ namespace UnityEngine
 
     public T[] GetComponentsInChildren<T>() => GetComponents<T>().Concat(transform.Children.SelectMany(child => child.gameObject.GetComponentsInChildren<T>())).ToArray();
 
+    internal void TakeComponentsOf(GameObject other)
+    {
+      foreach (Component component in _components.Where(component => component is not Transform).ToList())
+      {
+        _components.Remove(component);
+        Destroy(component);
+      }
+      foreach (Component component in other._components.Where(component => component is not Transform).ToList())
+      {
+        other._components.Remove(component);
+        component.gameObject = this;
+        _components.Add(component);
+      }
+    }
+
+    internal void LeaveScene() => SceneObjects.Remove(this);
+
     private protected override void OnDestroyed()
     {
       foreach (Component component in _components.ToList())

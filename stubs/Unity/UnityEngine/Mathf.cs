@@ -22,6 +22,10 @@ namespace UnityEngine
 
     public static float Abs(float f) => MathF.Abs(f);
 
+    public static float Atan(float f) => MathF.Atan(f);
+
+    public static float Sqrt(float f) => MathF.Sqrt(f);
+
     public static float Max(float a, float b) => MathF.Max(a, b);
 
     public static float Min(float a, float b) => MathF.Min(a, b);

@@ -13,6 +13,8 @@ namespace UnityEngine
 
     public string name { get; set; }
 
+    public HideFlags hideFlags { get; set; }
+
     public int GetInstanceID() => _instanceId;
 
     public static void Destroy(Object obj)

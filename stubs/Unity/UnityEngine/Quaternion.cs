@@ -4,7 +4,6 @@ using System;
 
 namespace UnityEngine
 {
-  [Serializable]
   public struct Quaternion : IEquatable<Quaternion>
   {
     public float x;
@@ -33,6 +32,37 @@ namespace UnityEngine
     public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 
     public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+
+    public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+
+    public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+    {
+      Vector3 f = forward.normalized;
+      if (f == Vector3.zero)
+        return identity;
+      Vector3 r = Vector3.Cross(upwards, f).normalized;
+      if (r == Vector3.zero)
+        r = Vector3.Cross(Mathf.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f).normalized;
+      Vector3 u = Vector3.Cross(f, r);
+      float trace = r.x + u.y + f.z;
+      if (trace > 0)
+      {
+        float s = MathF.Sqrt(trace + 1) * 2;
+        return new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4);
+      }
+      if (r.x > u.y && r.x > f.z)
+      {
+        float s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2;
+        return new Quaternion(s / 4, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
+      }
+      if (u.y > f.z)
+      {
+        float s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2;
+        return new Quaternion((u.x + r.y) / s, s / 4, (f.y + u.z) / s, (f.x - r.z) / s);
+      }
+      float t = MathF.Sqrt(1 + f.z - r.x - u.y) * 2;
+      return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4, (r.y - u.x) / t);
+    }
 
     public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
 

@@ -51,6 +51,8 @@ namespace UnityEngine
       set => localRotation = Quaternion.Euler(value);
     }
 
+    public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
+
     public Transform GetChild(int index) => _children[index];
 
     public void SetParent(Transform newParent) => SetParent(newParent, true);

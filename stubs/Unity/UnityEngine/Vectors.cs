@@ -5,7 +5,6 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-  [Serializable]
   public struct Vector3 : IEquatable<Vector3>
   {
     public float x;
@@ -69,7 +68,6 @@ namespace UnityEngine
     public override string ToString() => Format.Floats(x, y, z);
   }
 
-  [Serializable]
   public struct Vector2 : IEquatable<Vector2>
   {
     public float x;
@@ -96,7 +94,6 @@ namespace UnityEngine
     public override string ToString() => Format.Floats(x, y);
   }
 
-  [Serializable]
   public struct Vector4 : IEquatable<Vector4>
   {
     public float x;
@@ -123,7 +120,6 @@ namespace UnityEngine
     public override string ToString() => Format.Floats(x, y, z, w);
   }
 
-  [Serializable]
   public struct Vector3Int : IEquatable<Vector3Int>
   {
     public int x;
@@ -163,7 +159,6 @@ namespace UnityEngine
     public override string ToString() => $"({x}, {y}, {z})";
   }
 
-  [Serializable]
   public struct Vector2Int : IEquatable<Vector2Int>
   {
     public int x;
