@@ -4,6 +4,7 @@ using UnityEditor.UIElements;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Timberborn.CoreUI;
+using Timberborn.AssetSystem;
 
 namespace Timberborn.BlueprintSystem.Editor
 {

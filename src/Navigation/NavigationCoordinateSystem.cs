@@ -1,3 +1,4 @@
+using Timberborn.Coordinates;
 using UnityEngine;
 
 namespace Timberborn.Navigation
@@ -9,7 +10,7 @@ namespace Timberborn.Navigation
     /// </summary>
     public static Vector3Int WorldToGridInt(Vector3 worldCoordinates)
     {
-      return Vector3Int.FloorToInt(new Vector3(worldCoordinates.x, worldCoordinates.z, worldCoordinates.y));
+      return Vector3Int.FloorToInt(CoordinateSystem.WorldToGrid(worldCoordinates));
     }
   }
 }

@@ -1,0 +1,7 @@
+namespace Timberborn.BlueprintSystem
+{
+  public static class JsonKeywords
+  {
+    public const string Nested = "#Nested";
+  }
+}

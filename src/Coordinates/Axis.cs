@@ -1,0 +1,9 @@
+namespace Timberborn.Coordinates
+{
+  public enum Axis
+  {
+    X,
+    Y,
+    Z
+  }
+}
