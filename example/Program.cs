@@ -13,8 +13,11 @@ namespace Example
         case "game":
           GameHost.Boot(Console.Out);
           return 0;
+        case "editor" when args.Length > 1:
+          EditorHost.Run(args.Skip(1).ToArray(), Console.Out);
+          return 0;
         default:
-          Console.Error.WriteLine("usage: game");
+          Console.Error.WriteLine("usage: game | editor <project-folder> [--menu <menu path>]… [<asset> [<field-path>=<value>]…]");
           return 2;
       }
     }

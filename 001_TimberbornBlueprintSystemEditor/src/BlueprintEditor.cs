@@ -40,7 +40,7 @@ namespace Timberborn.BlueprintSystem.Editor
     {
       get
       {
-        return StageUtility.GetCurrentStage() is BlueprintPreview currentStage && currentStage.IsShowingEditor((UnityEditor.Editor) this);
+        return StageUtility.GetCurrentStage() is BlueprintPreview currentStage && currentStage.IsShowingEditor(this);
       }
     }
 
@@ -157,7 +157,7 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private void OpenPreview(bool focus)
     {
-      BlueprintPreview blueprintPreview = BlueprintPreview.Open(this.BlueprintAsset, (UnityEditor.Editor) this);
+      BlueprintPreview blueprintPreview = BlueprintPreview.Open(this.BlueprintAsset, this);
       if (focus)
         blueprintPreview.Focus();
       this.RebuildPreview();

@@ -67,7 +67,7 @@ namespace Timberborn.BlueprintSystem.Editor
           return BlueprintElementFactory.CreateGenericElement(type, typeof (EnumBlueprintElement<>));
         case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (AssetRef<>):
           return BlueprintElementFactory.CreateGenericElement(((IEnumerable<Type>) type.GenericTypeArguments).First<Type>(), typeof (AssetRefBlueprintElement<>));
-        case {} when type.IsSerializable:
+        case {} when type.IsSerializable && !type.IsPrimitive && type != typeof (string):
           return BlueprintElementFactory.CreateGenericElement(type, typeof (ObjectBlueprintElement<>));
         default:
           return BlueprintElementFactory.CreateGenericElement(type, typeof (PrimitiveBlueprintElement<>));

@@ -41,7 +41,7 @@ public static class FoldoutExtensions
   /// <summary>
   /// Open state persists in EditorPrefs keyed by element path.
   /// </summary>
-  public static void Setup(this Foldout foldout, string path, bool defaultValue)
+  public static void Setup(this Foldout foldout, string path, bool defaultValue = true)
   {
     foldout.value = EditorPrefs.GetBool(path, defaultValue);
     ((BaseField<bool>) ((VisualElement) foldout).Q<Toggle>((string) null, (string) null)).RegisterValueChangedCallback((EventCallback<ChangeEvent<bool>>) (evt => EditorPrefs.SetBool(path, evt.newValue)));
