@@ -26,12 +26,9 @@ namespace UnityEngine
     public static Color green => new(0, 1, 0);
     public static Color blue => new(0, 0, 1);
     public static Color white => new(1, 1, 1);
-    public static Color black => new(0, 0, 0);
     public static Color yellow => new(1, 0.92156863f, 0.015686275f);
     public static Color cyan => new(0, 1, 1);
     public static Color magenta => new(1, 0, 1);
-    public static Color gray => new(0.5f, 0.5f, 0.5f);
-    public static Color grey => gray;
     public static Color clear => new(0, 0, 0, 0);
     public static Color darkViolet => new(0.5803922f, 0, 0.827451f);
     public static Color darkOrange => new(1, 0.5490196f, 0);

@@ -18,8 +18,6 @@ namespace UnityEngine
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 
     public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
-    public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
   }
 
   public class Behaviour : Component

@@ -66,8 +66,6 @@ namespace UnityEngine
 
     public T[] GetComponents<T>() => _components.Where(component => component).OfType<T>().ToArray();
 
-    public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-
     public T[] GetComponentsInChildren<T>() => GetComponents<T>().Concat(transform.Children.SelectMany(child => child.gameObject.GetComponentsInChildren<T>())).ToArray();
 
     internal void TakeComponentsOf(GameObject other)

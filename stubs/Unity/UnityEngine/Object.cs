@@ -15,8 +15,6 @@ namespace UnityEngine
 
     public HideFlags hideFlags { get; set; }
 
-    public int GetInstanceID() => _instanceId;
-
     public static void Destroy(Object obj)
     {
       if ((object) obj != null)

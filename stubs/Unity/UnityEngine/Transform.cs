@@ -45,12 +45,6 @@ namespace UnityEngine
       set => rotation = Quaternion.Euler(value);
     }
 
-    public Vector3 localEulerAngles
-    {
-      get => localRotation.eulerAngles;
-      set => localRotation = Quaternion.Euler(value);
-    }
-
     public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
     public Transform GetChild(int index) => _children[index];
@@ -80,6 +74,5 @@ namespace UnityEngine
       return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
     }
 
-    public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
   }
 }
