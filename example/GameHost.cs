@@ -25,12 +25,17 @@ namespace Example
       contexts.Add(bootstrapper.Name, bootstrapper);
       foreach (string name in SceneContexts)
       {
-        // Loading a scene unloads the objects of the one before.
-        foreach (GameObject sceneObject in GameObject.AllInScene)
-          Object.Destroy(sceneObject);
+        UnloadScene();
         contexts.Add(name, Start(name, bootstrapper, output));
       }
       return contexts;
+    }
+
+    /// <summary>Loading a scene unloads the objects of the one before.</summary>
+    public static void UnloadScene()
+    {
+      foreach (GameObject sceneObject in GameObject.AllInScene)
+        Object.Destroy(sceneObject);
     }
 
     public static Container Start(string name, Container parent, TextWriter output)

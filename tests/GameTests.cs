@@ -217,8 +217,7 @@ namespace Tests
 
     private string GameHostOutput(string context)
     {
-      foreach (GameObject sceneObject in GameObject.AllInScene)
-        UnityEngine.Object.Destroy(sceneObject);
+      GameHost.UnloadScene();
       StringWriter output = new();
       GameHost.Start(context, _contexts["Bootstrapper"], output);
       return output.ToString();
