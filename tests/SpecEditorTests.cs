@@ -199,14 +199,16 @@ namespace Tests
       Assert.Equal(new[] { "Entrance", "Entrance._hasEntrance", "Entrance._coordinates" }, EditorGUI.DrawnProperties);
       Assert.Equal((EditorGUI.GetPropertyHeight(with, label, true), new Vector3Int(1, 2, 3)), (drawer.GetPropertyHeight(with, label), ((EntranceBlockSpec) with.boxedValue).Coordinates));
 
-      VisualElement group = new BlockObjectNavMeshGroupPropertyDrawer().CreatePropertyGUI(SerializedProperty.Of(new BlockObjectNavMeshGroup(), "Group"));
+      SerializedProperty property = SerializedProperty.Of(new BlockObjectNavMeshGroup { UseGroup = true, GroupName = "Canals" }, "Group");
+      VisualElement group = new BlockObjectNavMeshGroupPropertyDrawer().CreateBoundPropertyGUI(property);
       TextField groupName = group.Q<TextField>("GroupName");
-      Assert.False(Displayed(groupName));
-      group.Q<Toggle>("UseGroup").SendEvent(ClickEvent.GetPooled());
-      groupName.Type("Bridges");
-      Assert.Equal((true, "Bridges"), (Displayed(groupName), groupName.value));
-      group.Q<Toggle>("UseGroup").SendEvent(ClickEvent.GetPooled());
-      Assert.Equal((false, ""), (Displayed(groupName), groupName.value));
+      Toggle useGroup = group.Q<Toggle>("UseGroup");
+      Assert.Equal((true, true, "Canals"), (useGroup.value, Displayed(groupName), groupName.value));
+      useGroup.SendEvent(ClickEvent.GetPooled());
+      Assert.Equal((false, new BlockObjectNavMeshGroup { GroupName = "" }), (Displayed(groupName), property.boxedValue));
+      useGroup.SendEvent(ClickEvent.GetPooled());
+      groupName.Type("Locks");
+      Assert.Equal((true, new BlockObjectNavMeshGroup { UseGroup = true, GroupName = "Locks" }), (Displayed(groupName), property.boxedValue));
     }
 
     [Fact]

@@ -48,8 +48,21 @@ namespace Timberborn.BlockSystemNavigation
   [Serializable]
   public record BlockObjectNavMeshGroup
   {
-    public string GroupName { get; init; }
+    [SerializeField]
+    private string _groupName;
+    [SerializeField]
+    private bool _useGroup;
 
-    public bool UseGroup { get; init; }
+    public string GroupName
+    {
+      get => _groupName;
+      init => _groupName = value;
+    }
+
+    public bool UseGroup
+    {
+      get => _useGroup;
+      init => _useGroup = value;
+    }
   }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the editor's immediate-mode GUI used by property drawers and handles: EditorGUI
 // (change checks, property fields recorded instead of drawn, property heights), EditorGUIUtility,
-// SerializedProperty over a value's serialized fields, PropertyDrawer and [CustomPropertyDrawer].
+// SerializedProperty over a value's serialized fields, PropertyDrawer (with the inspector's binding of
+// its element) and [CustomPropertyDrawer].
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,6 +157,28 @@ namespace UnityEditor
   public abstract class PropertyDrawer
   {
     public virtual VisualElement CreatePropertyGUI(SerializedProperty property) => null;
+
+    /// <summary>
+    /// Host side: the drawer's element for the property, bound as the inspector binds it: each field
+    /// in it with a binding path shows the relative property's value, and its changes are written back.
+    /// </summary>
+    public VisualElement CreateBoundPropertyGUI(SerializedProperty property)
+    {
+      VisualElement gui = CreatePropertyGUI(property);
+      Bind(gui, property);
+      return gui;
+    }
+
+    private static void Bind(VisualElement element, SerializedProperty property)
+    {
+      if (element is BindableElement { bindingPath: { Length: > 0 } path } field)
+      {
+        SerializedProperty relative = property.FindPropertyRelative(path);
+        field.Bind(relative.boxedValue, value => relative.boxedValue = value);
+      }
+      foreach (VisualElement child in element.hierarchy.Children())
+        Bind(child, property);
+    }
 
     public virtual void OnGUI(Rect position, SerializedProperty property, GUIContent label)
     {

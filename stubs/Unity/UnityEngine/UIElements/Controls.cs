@@ -1,5 +1,5 @@
 // Stand-in for the UI toolkit's controls: text elements, labels, buttons (a click runs `clicked`),
-// value fields (a changed value raises ChangeEvent, SetValueWithoutNotify does not), toggles (a click
+// bindable value fields (a changed value raises ChangeEvent, SetValueWithoutNotify does not), toggles (a click
 // flips them), foldouts and dropdown menus.
 using System;
 using System.Collections.Generic;
@@ -39,7 +39,17 @@ namespace UnityEngine.UIElements
     }
   }
 
-  public abstract class BaseField<TValueType> : VisualElement, INotifyValueChanged<TValueType>
+  public class BindableElement : VisualElement
+  {
+    public string bindingPath { get; set; }
+
+    /// <summary>Host side (the inspector's binding): shows the bound value, then writes each change back.</summary>
+    internal virtual void Bind(object bound, Action<object> write)
+    {
+    }
+  }
+
+  public abstract class BaseField<TValueType> : BindableElement, INotifyValueChanged<TValueType>
   {
     private TValueType _value;
 
@@ -83,6 +93,13 @@ namespace UnityEngine.UIElements
     protected VisualElement visualInput { get; }
 
     public virtual void SetValueWithoutNotify(TValueType newValue) => _value = newValue;
+
+    internal override void Bind(object bound, Action<object> write)
+    {
+      if (bound is TValueType boundValue)
+        value = boundValue;
+      this.RegisterValueChangedCallback(e => write(e.newValue));
+    }
 
     /// <summary>
     /// Host side: types text into the field as a user does: the value read from the text (numbers,
