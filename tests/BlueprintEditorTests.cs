@@ -167,6 +167,9 @@ namespace Tests
       Assert.NotNull(EditorHost.FindElement(blocks, "/BlockObjectSpec/Blocks/Element3"));
       blocks.Resize(1);
       Assert.Equal(new[] { "Element0" }, blocks.ReadonlyChildrenNames());
+      int logged = UnityEngine.Debug.Logged.Count;
+      EditorHost.Type("/BlockObjectSpec/Size", "-1, 2, 2");
+      Assert.Contains(UnityEngine.Debug.Logged.Skip(logged), message => message.StartsWith("Exception") && message.Contains("Size cannot be negative"));
     }
 
     [Fact]
@@ -268,6 +271,9 @@ namespace Tests
       NameField("Chimney#Nested").parent.Q<Toggle>("VisibilityToggle").value = false;
       EditorHost.DrawSceneView();
       Assert.Equal((true, false), (root.transform.GetChild(0).gameObject.activeSelf, root.transform.GetChild(1).gameObject.activeSelf));
+      Menu(Shown<ToolbarMenu>().First(), "Empty");
+      EditorHost.UpdatePastCooldown();
+      Assert.Equal(new[] { "Door", "Chimney#Nested", "Child" }, Enumerable.Range(0, root.transform.childCount).Select(index => root.transform.GetChild(index).name));
     }
 
     [Fact]

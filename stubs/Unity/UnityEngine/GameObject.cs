@@ -91,6 +91,7 @@ namespace UnityEngine
         Destroy(component);
       foreach (Transform child in transform.Children.ToList())
         Destroy(child.gameObject);
+      transform.SetParent(null, false);
       SceneObjects.Remove(this);
     }
   }

@@ -89,7 +89,8 @@ namespace UnityEngine.UIElements
     }
 
     // As the panel does: trickle down from the root, the target, bubble up, then the default action;
-    // a disabled element gets only change and detach events.
+    // a disabled element gets only change and detach events. An exception a callback throws is
+    // logged and the dispatch goes on.
     public void SendEvent(EventBase e)
     {
       if (!enabledInHierarchy && !e.ReachesDisabled)
@@ -107,7 +108,7 @@ namespace UnityEngine.UIElements
       }
       for (int i = 0; e.bubbles && i < ancestors.Count && !e.isPropagationStopped; i++)
         ancestors[i].Invoke(e, TrickleDown.NoTrickleDown);
-      DefaultAction(e);
+      Logging(() => DefaultAction(e));
     }
 
     internal virtual void DefaultAction(EventBase e)
@@ -138,7 +139,19 @@ namespace UnityEngine.UIElements
     private void Invoke(EventBase e, TrickleDown phase)
     {
       foreach (var entry in _callbacks.Where(entry => entry.Phase == phase && entry.Type == e.GetType()).ToList())
-        entry.Invoke(e);
+        Logging(() => entry.Invoke(e));
+    }
+
+    private static void Logging(Action callback)
+    {
+      try
+      {
+        callback();
+      }
+      catch (Exception exception)
+      {
+        Debug.LogException(exception);
+      }
     }
 
     public readonly struct Hierarchy
