@@ -7,6 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Timberborn.AssetSystem;
+using Timberborn.BlueprintSystem;
 using Timberborn.BlueprintSystem.Editor;
 using UnityEditor;
 using UnityEditor.SceneManagement;
@@ -30,6 +32,16 @@ namespace Example
       if (rest.Count == 0)
         return;
       string assetPath = rest[0];
+      Object asset = AssetDatabase.LoadAssetAtPath<Object>(assetPath);
+      if (asset is not BlueprintAsset)
+      {
+        // Only a blueprint has an inspector to type into and a preview; for another asset the
+        // import is what there is to see.
+        output.WriteLine($"[import {assetPath}]");
+        if (asset is GameObject gameObject)
+          PrintObject(gameObject, output, 1);
+        return;
+      }
       Inspect(assetPath);
       output.WriteLine($"[inspector {assetPath}]");
       Print(Editor.InspectorRoot, output, 1);
@@ -157,6 +169,8 @@ namespace Example
     {
       Transform transform = gameObject.transform;
       output.WriteLine($"{new string(' ', depth * 2)}object {gameObject.name}{(gameObject.activeSelf ? "" : " (inactive)")} at {transform.position}, rotation {transform.eulerAngles}, scale {transform.localScale}");
+      foreach (Component component in gameObject.GetComponents<Component>().Where(component => component is not Transform))
+        output.WriteLine($"{new string(' ', depth * 2 + 2)}component {component.GetType().Name}{(component is BinaryData data ? $", {data.Data.Length} bytes" : "")}");
       for (int index = 0; index < transform.childCount; index++)
         PrintObject(transform.GetChild(index).gameObject, output, depth + 1);
     }

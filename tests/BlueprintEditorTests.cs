@@ -55,10 +55,13 @@ namespace Tests
     }
 
     [Fact]
-    public void ImportedMapHoldsTheFilesBytes()
+    public void ImportedMapHoldsTheFilesBytesAndTheStartPrintsItsImport()
     {
       GameObject map = AssetDatabase.LoadAssetAtPath<GameObject>("Assets/Maps/Sample.timber");
       Assert.Equal(File.ReadAllBytes("Assets/Maps/Sample.timber"), map.GetComponent<BinaryData>().Data);
+      StringWriter output = new();
+      EditorHost.Run(new[] { Directory.GetCurrentDirectory(), "Assets/Maps/Sample.timber" }, output);
+      Assert.EndsWith($"component BinaryData, {File.ReadAllBytes("Assets/Maps/Sample.timber").Length} bytes", output.ToString().TrimEnd());
     }
 
     [Fact]
