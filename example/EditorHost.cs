@@ -42,7 +42,7 @@ namespace Example
           PrintObject(gameObject, output, 1);
         return;
       }
-      Inspect(assetPath);
+      Editor.Inspect(asset);
       output.WriteLine($"[inspector {assetPath}]");
       Print(Editor.InspectorRoot, output, 1);
       foreach (string edit in rest.Skip(1))

@@ -154,7 +154,7 @@ namespace UnityEditor
         foreach (Type type in TypeCache.GetTypesDerivedFrom<AssetPostprocessor>())
         {
           MethodInfo method = type.GetMethod("OnPostprocessAllAssets", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, new[] { typeof(string[]), typeof(string[]), typeof(string[]), typeof(string[]) });
-          Run(() => method?.Invoke(null, new object[] { imported, deleted, moved, movedFrom }));
+          Debug.LogExceptionsOf(() => method?.Invoke(null, new object[] { imported, deleted, moved, movedFrom }));
         }
       }
       finally
@@ -184,7 +184,7 @@ namespace UnityEditor
       }
       AssetImportContext context = new(path);
       if (entry.Importer is ScriptedImporter scripted)
-        Run(() => scripted.OnImportAsset(context));
+        Debug.LogExceptionsOf(() => scripted.OnImportAsset(context));
       else
         context.SetMainObject(new DefaultAsset());
       List<(string Id, Object Obj, Texture2D Icon)> objects = new();
@@ -215,18 +215,6 @@ namespace UnityEditor
       if (entry.Main && string.IsNullOrEmpty(entry.Main.name))
         entry.Main.name = Path.GetFileNameWithoutExtension(path);
       Editor.Reimported(entry.Main);
-    }
-
-    private static void Run(Action action)
-    {
-      try
-      {
-        action();
-      }
-      catch (Exception e)
-      {
-        Debug.LogException(e is TargetInvocationException { InnerException: not null } ? e.InnerException : e);
-      }
     }
 
     private static void Forget(string path)

@@ -2,6 +2,7 @@
 // host can read what was logged.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,6 +20,19 @@ namespace UnityEngine
     public static void LogError(object message) => Write("Error", message);
 
     public static void LogException(Exception exception) => Write("Exception", exception);
+
+    /// <summary>Runs engine-called code as the engine does: an exception it throws is logged, not passed on.</summary>
+    internal static void LogExceptionsOf(Action action)
+    {
+      try
+      {
+        action();
+      }
+      catch (Exception e)
+      {
+        LogException(e is TargetInvocationException { InnerException: not null } ? e.InnerException : e);
+      }
+    }
 
     private static void Write(string level, object message)
     {

@@ -1,6 +1,6 @@
 // Stand-in for the UI toolkit's controls: text elements, labels, buttons (a click runs `clicked`),
-// bindable value fields (a changed value raises ChangeEvent, SetValueWithoutNotify does not), toggles (a click
-// flips them), foldouts and dropdown menus.
+// bindable value fields (a changed value raises ChangeEvent, SetValueWithoutNotify does not),
+// toggles (a click flips them), foldouts and dropdown menus.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -108,7 +108,7 @@ namespace UnityEngine.UIElements
       }
       for (int i = 0; e.bubbles && i < ancestors.Count && !e.isPropagationStopped; i++)
         ancestors[i].Invoke(e, TrickleDown.NoTrickleDown);
-      Logging(() => DefaultAction(e));
+      Debug.LogExceptionsOf(() => DefaultAction(e));
     }
 
     internal virtual void DefaultAction(EventBase e)
@@ -139,20 +139,9 @@ namespace UnityEngine.UIElements
     private void Invoke(EventBase e, TrickleDown phase)
     {
       foreach (var entry in _callbacks.Where(entry => entry.Phase == phase && entry.Type == e.GetType()).ToList())
-        Logging(() => entry.Invoke(e));
+        Debug.LogExceptionsOf(() => entry.Invoke(e));
     }
 
-    private static void Logging(Action callback)
-    {
-      try
-      {
-        callback();
-      }
-      catch (Exception exception)
-      {
-        Debug.LogException(exception);
-      }
-    }
 
     public readonly struct Hierarchy
     {
