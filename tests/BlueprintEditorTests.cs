@@ -176,7 +176,7 @@ namespace Tests
     }
 
     [Fact]
-    public void AssetReferenceFieldStoresResourcesPathsRefusesOthersAndCyclesItsDisplay()
+    public void AssetReferenceFieldStoresProjectPathsRefusesOthersAndCyclesItsDisplay()
     {
       string sign = "Assets/Resources/Sign.blueprint.json";
       File.WriteAllText(sign, "{ \"AssetRefTestSpec\": { \"Target\": \"Buildings/Chimney.blueprint\" } }");
@@ -188,8 +188,10 @@ namespace Tests
       field.value = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(Lodge);
       Assert.Equal("Buildings/Lodge.blueprint", ((AssetRef<BlueprintAsset>) target.ObjectValue).Path);
       field.value = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(Dam);
+      Assert.Equal("Mods/Dams/Blueprints/Dam.blueprint", ((AssetRef<BlueprintAsset>) target.ObjectValue).Path);
+      field.value = BlueprintAsset.Create("Unsaved.blueprint", "{}", "Unsaved");
       Assert.Contains("can't be serialized", UnityEngine.Debug.Logged.Last());
-      Assert.Same(AssetDatabase.LoadAssetAtPath<BlueprintAsset>(Lodge), field.value);
+      Assert.Same(AssetDatabase.LoadAssetAtPath<BlueprintAsset>(Dam), field.value);
       field.Q<TextField>("PathField").Type("Buildings/Chimney.blueprint");
       Assert.Same(AssetDatabase.LoadAssetAtPath<BlueprintAsset>(Chimney), ((AssetRef<BlueprintAsset>) target.ObjectValue).Asset);
       Button displayMode = field.Q<Button>(className: "blueprint-element__fields-state-button");

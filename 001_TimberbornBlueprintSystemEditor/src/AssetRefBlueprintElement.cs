@@ -70,9 +70,10 @@ namespace Timberborn.BlueprintSystem.Editor
             string finalPath = assetPath.StartsWith(AssetPathPrefix, StringComparison.OrdinalIgnoreCase)
                 ? assetPath[AssetPathPrefix.Length..]
                 : assetPath;
-            // Built-in assets and assets with no usable relative path are rejected. The field
-            // reverts to the previous object so the display stays in step with the stored value.
-            if (finalPath.StartsWith(path) || assetPath.Contains(UnityBuiltinAsset))
+            // Built-in assets and assets outside the assets folder, which have no usable relative
+            // path, are rejected. The field reverts to the previous object so the display stays in
+            // step with the stored value.
+            if (finalPath == assetPath || assetPath.Contains(UnityBuiltinAsset))
             {
                 Debug.LogWarning($"Failed to get relative path for {changeEvent.newValue}, " +
                                   "it can't be serialized correctly.");
