@@ -28,6 +28,15 @@ namespace Tests
     public AssetRef<BlueprintAsset> Target { get; init; }
   }
 
+  // A base for path processors: the asset service, which gathers processors from every assembly,
+  // must not try to create it.
+  public abstract class PathProcessorBase : IEditorAssetPathProcessor
+  {
+    public abstract string ProcessForRelativePath(string path);
+
+    public abstract string ProcessForLoad(string path);
+  }
+
   public class BlueprintEditorTests
   {
     private const string Lodge = "Assets/Resources/Buildings/Lodge.blueprint.json";

@@ -64,7 +64,9 @@ namespace Timberborn.AssetSystem.Editor
         {
             return AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(assembly => assembly.GetTypes())
-                .Where(type => typeof(IEditorAssetPathProcessor).IsAssignableFrom(type) && !type.IsInterface)
+                .Where(type => typeof(IEditorAssetPathProcessor).IsAssignableFrom(type) && !type.IsInterface
+                               && !type.IsAbstract && !type.IsGenericType
+                               && type.GetConstructor(Type.EmptyTypes) != null)
                 .Select(Activator.CreateInstance)
                 .Cast<IEditorAssetPathProcessor>()
                 .ToArray();
