@@ -202,8 +202,8 @@ namespace Tests
     public void PopulationStatisticsComputeTheirTotals()
     {
       Assert.Equal(5, new BeaverContaminationStatistics(3, 2).Total);
-      DwellingStatistics dwellings = new(10, 30, 2, 5);
-      Assert.Equal((2, 5, 8, 25), (dwellings.NotOperatingDwellings, dwellings.NotOperatingBeds, dwellings.FreeOperatingDwellings, dwellings.FreeOperatingBeds));
+      DwellingStatistics dwellings = new(1, 2, 3, 6, 4, 8);
+      Assert.Equal((3, 6, 3, 6), (dwellings.NotOperatingDwellings, dwellings.NotOperatingBeds, dwellings.FreeOperatingDwellings, dwellings.FreeOperatingBeds));
       Assert.Equal(5, new EmploymentStatistics(new WorkRefusingStatistics(1, 2, 0), 10, 7, 2).VacantOperatingWorkplaces);
     }
 

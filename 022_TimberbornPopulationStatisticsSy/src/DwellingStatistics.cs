@@ -1,7 +1,7 @@
 namespace Timberborn.PopulationStatisticsSystem
 {
     /// <summary>
-    /// Immutable housing snapshot; every field is fixed once the four constructor arguments are
+    /// Immutable housing snapshot; every field is fixed once the six constructor arguments are
     /// set.
     /// </summary>
     public readonly struct DwellingStatistics
@@ -18,7 +18,7 @@ namespace Timberborn.PopulationStatisticsSystem
         /// <summary>
         /// Nothing here checks or clamps the inputs, so callers must supply consistent counts.
         /// </summary>
-        public DwellingStatistics(int occupiedOperatingDwellings, int occupiedOperatingBeds, int occupiedNotOperatingDwellings, int occupiedNotOperatingBeds)
+        public DwellingStatistics(int occupiedOperatingDwellings, int occupiedOperatingBeds, int occupiedNotOperatingDwellings, int occupiedNotOperatingBeds, int operatingDwellings, int operatingBeds)
         {
             OccupiedOperatingDwellings = occupiedOperatingDwellings;
             OccupiedOperatingBeds = occupiedOperatingBeds;
@@ -26,8 +26,8 @@ namespace Timberborn.PopulationStatisticsSystem
             OccupiedNotOperatingBeds = occupiedNotOperatingBeds;
             NotOperatingDwellings = OccupiedNotOperatingDwellings;
             NotOperatingBeds = OccupiedNotOperatingBeds;
-            FreeOperatingDwellings = OccupiedOperatingDwellings - OccupiedNotOperatingDwellings;
-            FreeOperatingBeds = OccupiedOperatingBeds - OccupiedNotOperatingBeds;
+            FreeOperatingDwellings = operatingDwellings - OccupiedOperatingDwellings;
+            FreeOperatingBeds = operatingBeds - OccupiedOperatingBeds;
         }
     }
 }
