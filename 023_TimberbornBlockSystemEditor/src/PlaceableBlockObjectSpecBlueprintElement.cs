@@ -16,7 +16,7 @@ namespace Timberborn.BlockSystem.Editor
       CustomPivotSpec customPivot = Value.CustomPivot;
       if (customPivot.HasCustomPivot && BlueprintPreviewToggles.Get("Custom Pivot"))
       {
-        Vector3 vector = CoordinateSystem.WorldToGrid(customPivot.Coordinates);
+        Vector3 vector = CoordinateSystem.GridToWorld(customPivot.Coordinates);
         Handles.color = Color.cyan;
         Handles.CubeHandleCap(0, vector, Quaternion.identity, 0.1f, EventType.Repaint);
         Handles.Label(vector, "CustomPivot");
