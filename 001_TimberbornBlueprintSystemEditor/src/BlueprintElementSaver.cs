@@ -42,7 +42,7 @@ namespace Timberborn.BlueprintSystem.Editor
           BlueprintImporter atPath = AssetImporter.GetAtPath(assetPath) as BlueprintImporter;
           // Blueprints with validation disabled are left untouched.
           if (atPath != null && !atPath.DisableBlueprintValidation)
-            BlueprintElementSaver.Create(asset).Save();
+            BlueprintElementSaver.Create(asset)?.Save();
         }
       }
     }
@@ -54,8 +54,9 @@ namespace Timberborn.BlueprintSystem.Editor
 
       BlueprintFileBundle singleBundle = BlueprintFileBundle.CreateSingle(blueprintAsset);
       Blueprint instance = blueprintDeserializer.DeserializeSafe(singleBundle);
-      // If building fails, the factory returns an error element and this cast throws.
-      RootBlueprintElement rootBlueprintElement = (RootBlueprintElement) BlueprintElementFactory.Create(typeof (Blueprint), (object) instance, blueprintAsset.Name, (BlueprintElement) null);
+      // If building fails, the factory returns an error element and no saver is made.
+      if (BlueprintElementFactory.Create(typeof (Blueprint), (object) instance, blueprintAsset.Name, (BlueprintElement) null) is not RootBlueprintElement rootBlueprintElement)
+        return null;
       // Each saver wraps the asset anew, which adds another OnValidated handler.
       BlueprintEditorAsset blueprintEditorAsset = new BlueprintEditorAsset(blueprintAsset);
       return new BlueprintElementSaver(rootBlueprintElement, blueprintEditorAsset);

@@ -14,8 +14,8 @@ public class BlueprintPreviewOverlay : Overlay
   private Stage _currentStage;
 
   /// <summary>
-  /// Subscribes here and unsubscribes in OnWillBeDestroyed; both must stay paired or a destroyed
-  /// overlay keeps rebuilding.
+  /// Subscribes here, once however often the content is recreated, and unsubscribes in
+  /// OnWillBeDestroyed; both must stay paired or a destroyed overlay keeps rebuilding.
   /// </summary>
   public override VisualElement CreatePanelContent()
   {
@@ -23,6 +23,7 @@ public class BlueprintPreviewOverlay : Overlay
     VisualTreeAsset visualTreeAsset = Resources.Load<VisualTreeAsset>("UI/Views/Editor/BlueprintSystem/BlueprintPreviewOverlay");
     visualTreeAsset.CloneTree(_root);
     _toggleContainer = _root.Q<VisualElement>("Content", (string) null);
+    BlueprintPreviewToggles.OnEntriesChanged -= new Action(RebuildToggles);
     BlueprintPreviewToggles.OnEntriesChanged += new Action(RebuildToggles);
     return _root;
   }

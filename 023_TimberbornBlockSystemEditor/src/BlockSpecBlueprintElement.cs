@@ -35,7 +35,7 @@ namespace Timberborn.BlockSystem.Editor
         // Repaint right away so the highlight shows without waiting for the next scene event.
         SceneView.RepaintAll();
       });
-      Root.RegisterCallback<PointerLeaveEvent>(_ => { _isHovered = false; });
+      Root.RegisterCallback<PointerLeaveEvent>(_ => { _isHovered = false; SceneView.RepaintAll(); });
       SetCoordinatesLabel();
       InitializeFields();
       return Root;
