@@ -49,24 +49,27 @@ namespace Timberborn.AssetSystem.Editor
         private static System.Collections.Generic.IEnumerable<IAssetProvider> GetAssetProviders()
         {
             var assetProviderType = typeof(IAssetProvider);
-            // Only concrete, non-generic types with a public parameterless constructor are
-            // created, because Activator.CreateInstance needs one.
             return AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(assembly => assembly.GetTypes())
-                .Where(type => assetProviderType.IsAssignableFrom(type)
-                               && !type.IsInterface && !type.IsAbstract
-                               && !type.IsGenericType
-                               && type.GetConstructor(Type.EmptyTypes) != null)
+                .Where(type => assetProviderType.IsAssignableFrom(type) && CanCreate(type))
                 .Select(type => Activator.CreateInstance(type) as IAssetProvider);
+        }
+
+        /// <summary>
+        /// Only concrete, non-generic types with a public parameterless constructor are created,
+        /// because Activator.CreateInstance needs one.
+        /// </summary>
+        private static bool CanCreate(Type type)
+        {
+            return !type.IsInterface && !type.IsAbstract && !type.IsGenericType
+                   && type.GetConstructor(Type.EmptyTypes) != null;
         }
 
         private static IEditorAssetPathProcessor[] GetPathProcessors()
         {
             return AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(assembly => assembly.GetTypes())
-                .Where(type => typeof(IEditorAssetPathProcessor).IsAssignableFrom(type) && !type.IsInterface
-                               && !type.IsAbstract && !type.IsGenericType
-                               && type.GetConstructor(Type.EmptyTypes) != null)
+                .Where(type => typeof(IEditorAssetPathProcessor).IsAssignableFrom(type) && CanCreate(type))
                 .Select(Activator.CreateInstance)
                 .Cast<IEditorAssetPathProcessor>()
                 .ToArray();
