@@ -120,10 +120,10 @@ namespace Timberborn.BlockSystem.Editor
     {
       int index = Parent.ReadonlyChildren.IndexOf(this);
       Vector3Int size = ((ValueBlueprintElement<BlockObjectSpec>)(object)Parent.Parent).Value.Size;
-      int x = index / (size.x * size.y);
+      int z = index / (size.x * size.y);
       int y = index / size.x % size.y;
-      int z = index % size.x;
-      _coordinates = new Vector3Int(z, y, x);
+      int x = index % size.x;
+      _coordinates = new Vector3Int(x, y, z);
       // Can run from OnInitialize before CreateVisualElement has built Root.
       if (Root != null)
       {

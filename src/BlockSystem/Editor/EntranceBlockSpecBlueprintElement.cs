@@ -33,10 +33,10 @@ namespace Timberborn.BlockSystem.Editor
       {
         // Entrance coordinates are shifted by the parent's BaseZ, the same as the block previews.
         int baseZ = ((ValueBlueprintElement<BlockObjectSpec>)(object)Parent).Value.BaseZ;
-        Vector3 vector = CoordinateSystem.GridToWorldCentered(Value.Coordinates - new Vector3Int(0, 0, baseZ));
+        Vector3 position = CoordinateSystem.GridToWorldCentered(Value.Coordinates - new Vector3Int(0, 0, baseZ));
         Handles.color = new Color(1f, 0.5f, 0f);
-        Handles.ArrowHandleCap(0, vector + Vector3.forward * 0.4f, Quaternion.LookRotation(Vector3.back), 0.7f, EventType.Repaint);
-        Handles.DrawWireCube(vector, new Vector3(0.95f, 0f, 0.95f));
+        Handles.ArrowHandleCap(0, position + Vector3.forward * 0.4f, Quaternion.LookRotation(Vector3.back), 0.7f, EventType.Repaint);
+        Handles.DrawWireCube(position, new Vector3(0.95f, 0f, 0.95f));
       }
       base.DrawPreview();
     }

@@ -11,19 +11,19 @@ namespace Timberborn.BlockSystem.Editor
   {
     public override void OnGUI(Rect position, SerializedProperty property, GUIContent label)
     {
-      SerializedProperty serializedProperty = property.FindPropertyRelative("_hasEntrance");
-      SerializedProperty serializedProperty2 = property.FindPropertyRelative("_coordinates");
-      bool boolValue = serializedProperty.boolValue;
+      SerializedProperty hasEntranceProperty = property.FindPropertyRelative("_hasEntrance");
+      SerializedProperty coordinatesProperty = property.FindPropertyRelative("_coordinates");
+      bool hasEntrance = hasEntranceProperty.boolValue;
       EditorGUI.BeginProperty(position, label, property);
-      if (boolValue)
+      if (hasEntrance)
       {
         EditorGUI.PropertyField(position, property, label, includeChildren: true);
       }
       else
       {
         // Zeroes the hidden coordinates so no stale position is kept while the entrance is off.
-        serializedProperty2.vector3IntValue = Vector3Int.zero;
-        EditorGUI.PropertyField(position, serializedProperty, label, includeChildren: true);
+        coordinatesProperty.vector3IntValue = Vector3Int.zero;
+        EditorGUI.PropertyField(position, hasEntranceProperty, label, includeChildren: true);
       }
       EditorGUI.EndProperty();
     }

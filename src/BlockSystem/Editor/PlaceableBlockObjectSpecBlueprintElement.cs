@@ -16,10 +16,10 @@ namespace Timberborn.BlockSystem.Editor
       CustomPivotSpec customPivot = Value.CustomPivot;
       if (customPivot.HasCustomPivot && BlueprintPreviewToggles.Get("Custom Pivot"))
       {
-        Vector3 vector = CoordinateSystem.GridToWorld(customPivot.Coordinates);
+        Vector3 position = CoordinateSystem.GridToWorld(customPivot.Coordinates);
         Handles.color = Color.cyan;
-        Handles.CubeHandleCap(0, vector, Quaternion.identity, 0.1f, EventType.Repaint);
-        Handles.Label(vector, "CustomPivot");
+        Handles.CubeHandleCap(0, position, Quaternion.identity, 0.1f, EventType.Repaint);
+        Handles.Label(position, "CustomPivot");
       }
       // The base preview is drawn after the pivot marker whether or not the marker is shown.
       base.DrawPreview();

@@ -15,8 +15,8 @@ namespace Timberborn.BlockSystemNavigation.Editor
       // either is missing, Q returns null and the following lines throw.
       Resources.Load<VisualTreeAsset>("UI/Views/Editor/BlockSystemNavigation/BlockObjectNavMeshGroup").CloneTree(visualElement);
       TextField groupName = visualElement.Q<TextField>("GroupName");
-      Toggle toggle = visualElement.Q<Toggle>("UseGroup");
-      toggle.RegisterValueChangedCallback(evt =>
+      Toggle useGroup = visualElement.Q<Toggle>("UseGroup");
+      useGroup.RegisterValueChangedCallback(evt =>
       {
         groupName.ToggleDisplayStyle(evt.newValue);
         // Switching off clears the name, so a hidden group name never stays set; switching on
@@ -24,7 +24,7 @@ namespace Timberborn.BlockSystemNavigation.Editor
         groupName.value = evt.newValue ? groupName.value : string.Empty;
       });
       // Sets the initial visibility, because the callback runs only on later changes.
-      groupName.ToggleDisplayStyle(toggle.value);
+      groupName.ToggleDisplayStyle(useGroup.value);
       return visualElement;
     }
   }

@@ -22,11 +22,11 @@ namespace Timberborn.BlockSystemNavigation.Editor
       {
         for (int i = 0; i < base.Value.EdgeGroups.Length; i++)
         {
-          BlockObjectNavMeshEdgeGroupSpec blockObjectNavMeshEdgeGroupSpec = base.Value.EdgeGroups[i];
+          BlockObjectNavMeshEdgeGroupSpec edgeGroup = base.Value.EdgeGroups[i];
           // Only the first four groups get fixed colours; later groups get a random colour on
           // every repaint, so their colour changes between frames.
           Color color = i < GroupColors.Length ? GroupColors[i] : Random.ColorHSV();
-          foreach (BlockObjectNavMeshEdgeSpec edge in blockObjectNavMeshEdgeGroupSpec.AddedEdges)
+          foreach (BlockObjectNavMeshEdgeSpec edge in edgeGroup.AddedEdges)
             DrawEdge(edge, color);
         }
         foreach (BlockObjectNavMeshUnblockedCoordinatesSpec unblockedCoordinate in base.Value.UnblockedCoordinates)
@@ -51,11 +51,11 @@ namespace Timberborn.BlockSystemNavigation.Editor
 
     private static void DrawEdgeArrow(Vector3 startCoordinates, Vector3 endCoordinates)
     {
-      Vector3 from = endCoordinates - startCoordinates;
-      Quaternion rotation = Quaternion.LookRotation(from.normalized, Vector3.up);
+      Vector3 direction = endCoordinates - startCoordinates;
+      Quaternion rotation = Quaternion.LookRotation(direction.normalized, Vector3.up);
       // The arrow is 0.125 shorter than the distance so its head stops short of the target cell's
       // centre; with equal start and end the direction is zero and the length is negative.
-      Handles.ArrowHandleCap(0, startCoordinates, rotation, from.magnitude - 0.125f, EventType.Repaint);
+      Handles.ArrowHandleCap(0, startCoordinates, rotation, direction.magnitude - 0.125f, EventType.Repaint);
     }
 
     private static void DrawUnblockedCoordinates(Vector3Int coordinates)

@@ -18,10 +18,10 @@ namespace Timberborn.Forestry.Editor
                 // drawn.
                 if (spec != null)
                 {
-                    var v = spec.Size;
+                    var size = spec.Size;
                     // Size is a grid footprint with x, y on the ground plane, so y maps to world
                     // z; halving centres the circle, e.g. a 3x2 block gives (1.5, 0, 1).
-                    Vector3 offset = new Vector3(v.x, 0, v.y) * 0.5f;
+                    Vector3 offset = new Vector3(size.x, 0, size.y) * 0.5f;
                     Vector3 pos = new Vector3(offset.x, offset.y + 0.35f, offset.z);
                     Handles.color = Color.cyan;
                     // Rotating 90 degrees about x lays the circle flat on the ground instead of

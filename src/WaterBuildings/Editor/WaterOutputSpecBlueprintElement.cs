@@ -20,9 +20,9 @@ namespace Timberborn.WaterBuildings.Editor
 					int baseZ = spec.BaseZ;
 					// The base height is subtracted before converting, and the half-unit offset
 					// moves the ring to the cell's centre.
-					Vector3 vector = CoordinateSystem.GridToWorld(base.Value.WaterCoordinates - new Vector3Int(0, 0, baseZ)) + new Vector3(0.5f, 0f, 0.5f);
+					Vector3 center = CoordinateSystem.GridToWorld(base.Value.WaterCoordinates - new Vector3Int(0, 0, baseZ)) + new Vector3(0.5f, 0f, 0.5f);
 					Handles.color = Color.blue;
-					Handles.DrawWireDisc(vector, Vector3.up, 0.35f);
+					Handles.DrawWireDisc(center, Vector3.up, 0.35f);
 				}
 			}
 			base.DrawPreview();
