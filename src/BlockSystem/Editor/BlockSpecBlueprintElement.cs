@@ -75,7 +75,7 @@ namespace Timberborn.BlockSystem.Editor
     {
       SetValue(Value with
       {
-        MatterBelow = (MatterBelow)(object)value
+        MatterBelow = (MatterBelow)value
       });
     }
 
@@ -83,7 +83,7 @@ namespace Timberborn.BlockSystem.Editor
     {
       SetValue(Value with
       {
-        Occupations = (BlockOccupations)(object)value
+        Occupations = (BlockOccupations)value
       });
     }
 
@@ -91,7 +91,7 @@ namespace Timberborn.BlockSystem.Editor
     {
       SetValue(Value with
       {
-        Stackable = (BlockStackable)(object)value
+        Stackable = (BlockStackable)value
       });
     }
 
@@ -119,7 +119,7 @@ namespace Timberborn.BlockSystem.Editor
     public void RecalculateCoordinates()
     {
       int index = Parent.ReadonlyChildren.IndexOf(this);
-      Vector3Int size = ((ValueBlueprintElement<BlockObjectSpec>)(object)Parent.Parent).Value.Size;
+      Vector3Int size = ((ValueBlueprintElement<BlockObjectSpec>)Parent.Parent).Value.Size;
       int z = index / (size.x * size.y);
       int y = index / size.x % size.y;
       int x = index % size.x;

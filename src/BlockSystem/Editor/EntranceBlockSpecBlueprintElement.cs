@@ -32,7 +32,7 @@ namespace Timberborn.BlockSystem.Editor
       if (Value.HasEntrance && BlueprintPreviewToggles.Get("Entrance"))
       {
         // Entrance coordinates are shifted by the parent's BaseZ, the same as the block previews.
-        int baseZ = ((ValueBlueprintElement<BlockObjectSpec>)(object)Parent).Value.BaseZ;
+        int baseZ = ((ValueBlueprintElement<BlockObjectSpec>)Parent).Value.BaseZ;
         Vector3 position = CoordinateSystem.GridToWorldCentered(Value.Coordinates - new Vector3Int(0, 0, baseZ));
         Handles.color = new Color(1f, 0.5f, 0f);
         Handles.ArrowHandleCap(0, position + Vector3.forward * 0.4f, Quaternion.LookRotation(Vector3.back), 0.7f, EventType.Repaint);

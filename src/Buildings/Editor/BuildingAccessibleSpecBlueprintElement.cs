@@ -18,7 +18,7 @@ namespace Timberborn.Buildings.Editor
         {
           // BaseZ is subtracted from Y, not Z: Unity is Y-up, so a BaseZ of 2 lowers the access
           // point from y 3 to y 1.
-          Vector3 position = this.Value.LocalAccess - new Vector3(0.0f, (float) spec.BaseZ, 0.0f);
+          Vector3 position = this.Value.LocalAccess - new Vector3(0.0f, spec.BaseZ, 0.0f);
           Handles.color = Color.yellow;
           // Radius 0.1 keeps the marker small.
           Handles.SphereHandleCap(0, position, Quaternion.identity, 0.1f, EventType.Repaint);
