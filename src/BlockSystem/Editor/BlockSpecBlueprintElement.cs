@@ -137,12 +137,11 @@ namespace Timberborn.BlockSystem.Editor
       RecalculateCoordinates();
     }
 
-    private bool IsOccupied => Value.Occupations != 0;
+    private bool IsOccupied => Value.Occupations != BlockOccupations.None;
 
     private void SetCoordinatesLabel()
     {
-      string text = $"{_coordinates.x}, {_coordinates.y}, {_coordinates.z}";
-      Root.Q<Label>("Coordinates").text = text;
+      Root.Q<Label>("Coordinates").text = $"{_coordinates.x}, {_coordinates.y}, {_coordinates.z}";
     }
 
     private void InitializeFields()

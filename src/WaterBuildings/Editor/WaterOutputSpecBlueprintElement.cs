@@ -17,10 +17,9 @@ namespace Timberborn.WaterBuildings.Editor
 				// The ring is drawn only when the blueprint also has a BlockObjectSpec.
 				if (spec != null)
 				{
-					int baseZ = spec.BaseZ;
 					// The base height is subtracted before converting, and the half-unit offset
 					// moves the ring to the cell's centre.
-					Vector3 center = CoordinateSystem.GridToWorld(base.Value.WaterCoordinates - new Vector3Int(0, 0, baseZ)) + new Vector3(0.5f, 0f, 0.5f);
+					Vector3 center = CoordinateSystem.GridToWorld(base.Value.WaterCoordinates - new Vector3Int(0, 0, spec.BaseZ)) + new Vector3(0.5f, 0f, 0.5f);
 					Handles.color = Color.blue;
 					Handles.DrawWireDisc(center, Vector3.up, 0.35f);
 				}
