@@ -23,12 +23,9 @@ namespace Timberborn.UnityEngineSpecs.Editor {
     /// </summary>
     public override void DrawPreview() {
       if (BlueprintPreviewToggles.Get("Transform")) {
-        var oldPosition = _previewTransform.position;
-        var oldRotation = _previewTransform.rotation;
-        var oldScale = _previewTransform.localScale;
-        var position = oldPosition;
-        var rotation = oldRotation;
-        var scale = oldScale;
+        var position = _previewTransform.position;
+        var rotation = _previewTransform.rotation;
+        var scale = _previewTransform.localScale;
         Handles.TransformHandle(ref position, ref rotation, ref scale);
         _previewTransform.position = position;
         _previewTransform.rotation = rotation;
