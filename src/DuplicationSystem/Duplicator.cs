@@ -12,8 +12,8 @@ namespace Timberborn.DuplicationSystem
       // Unity null check: a missing or destroyed source or target makes this a no-op.
       if (!sourceEntity || !targetEntity)
         return;
-      foreach (object allComponent in sourceEntity.AllComponents)
-        Duplicator.DuplicateComponent(allComponent, targetEntity);
+      foreach (object component in sourceEntity.AllComponents)
+        Duplicator.DuplicateComponent(component, targetEntity);
     }
 
     private static void DuplicateComponent(object sourceComponent, BaseComponent targetEntity)
@@ -21,35 +21,35 @@ namespace Timberborn.DuplicationSystem
       Type type = sourceComponent.GetType();
       // The runtime type is only known here, so reflection builds DuplicateComponentGeneric for it
       // and invokes it statically.
-      typeof (Duplicator).GetMethod(nameof (DuplicateComponentGeneric), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(type).Invoke((object) null, new object[2]
+      typeof (Duplicator).GetMethod(nameof (DuplicateComponentGeneric), BindingFlags.Static | BindingFlags.NonPublic).MakeGenericMethod(type).Invoke(null, new object[]
       {
         sourceComponent,
-        (object) targetEntity
+        targetEntity
       });
     }
 
     private static void DuplicateComponentGeneric<T>(T sourceComponent, BaseComponent targetEntity)
     {
       // Components not implementing IDuplicable of their own exact type are skipped.
-      if (!((object) sourceComponent is IDuplicable<T>))
+      if (!(sourceComponent is IDuplicable<T>))
         return;
-      foreach (object allComponent in targetEntity.AllComponents)
+      foreach (object targetComponent in targetEntity.AllComponents)
       {
         // Exact type match plus name match; every matching target component receives the settings,
         // not just the first.
-        if (allComponent.GetType() == sourceComponent.GetType() && Duplicator.NamesMatch((object) sourceComponent, allComponent))
-          ((IDuplicable<T>) allComponent).DuplicateFrom(sourceComponent);
+        if (targetComponent.GetType() == sourceComponent.GetType() && Duplicator.NamesMatch(sourceComponent, targetComponent))
+          ((IDuplicable<T>) targetComponent).DuplicateFrom(sourceComponent);
       }
     }
 
     private static bool NamesMatch(object sourceComponent, object targetComponent)
     {
-      INamedComponent namedComponent1 = sourceComponent as INamedComponent;
+      INamedComponent namedSource = sourceComponent as INamedComponent;
       // Unnamed source components match any target; named ones require an equal name.
-      if (namedComponent1 == null)
+      if (namedSource == null)
         return true;
-      INamedComponent namedComponent2 = targetComponent as INamedComponent;
-      return namedComponent2 != null && namedComponent2.ComponentName == namedComponent1.ComponentName;
+      INamedComponent namedTarget = targetComponent as INamedComponent;
+      return namedTarget != null && namedTarget.ComponentName == namedSource.ComponentName;
     }
   }
 }
