@@ -16,7 +16,7 @@ namespace Timberborn.BuilderHubSystem
       this.Bind<BuilderHubWorkplaceBehavior>().AsTransient();
       // Multi-binding lets other modules add more job providers; the hub receives all of them.
       this.MultiBind<IBuilderJobProvider>().To<BuildingJobProvider>().AsSingleton();
-      this.MultiBind<TemplateModule>().ToProvider(new System.Func<TemplateModule>(BuilderHubSystemConfigurator.ProvideTemplateModule)).AsSingleton();
+      this.MultiBind<TemplateModule>().ToProvider(BuilderHubSystemConfigurator.ProvideTemplateModule).AsSingleton();
     }
 
     /// <summary>

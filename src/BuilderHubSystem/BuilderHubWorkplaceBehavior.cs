@@ -20,7 +20,7 @@ namespace Timberborn.BuilderHubSystem
     {
       // Providers are sorted ascending, so a lower ProviderPriority is consulted earlier; OrderBy
       // is stable, so equal values keep registration order.
-      this._providers = builderJobProviders.OrderBy<IBuilderJobProvider, int>((Func<IBuilderJobProvider, int>) (provider => provider.ProviderPriority)).ToImmutableArray<IBuilderJobProvider>();
+      this._providers = builderJobProviders.OrderBy(provider => provider.ProviderPriority).ToImmutableArray();
     }
 
     public void InitializeEntity()

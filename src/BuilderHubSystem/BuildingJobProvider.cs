@@ -27,7 +27,7 @@ namespace Timberborn.BuilderHubSystem
           return (behavior, decision);
       }
       // No job accepted the agent, so the caller gets no behavior and a release decision.
-      return ((Behavior) null, Decision.ReleaseNow());
+      return (null, Decision.ReleaseNow());
     }
   }
 }
