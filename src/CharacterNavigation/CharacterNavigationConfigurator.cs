@@ -18,9 +18,9 @@ namespace Timberborn.CharacterNavigation
 
     private static TemplateModule ProvideTemplateModule()
     {
-      TemplateModule.Builder obj = new();
-      obj.AddDecorator<Characters.Character, Navigator>();
-      return obj.Build();
+      TemplateModule.Builder builder = new();
+      builder.AddDecorator<Characters.Character, Navigator>();
+      return builder.Build();
     }
   }
 }

@@ -15,8 +15,8 @@ namespace Timberborn.CharacterNavigation
     {
       // Null when no single-access Accessible is under the character, or its single access is
       // blocked.
-      Vector3? nullable = OccupiedAccessible()?.UnblockedSingleAccess;
-      return !nullable.HasValue ? this.Transform.position : nullable.GetValueOrDefault();
+      Vector3? unblockedSingleAccess = OccupiedAccessible()?.UnblockedSingleAccess;
+      return !unblockedSingleAccess.HasValue ? this.Transform.position : unblockedSingleAccess.GetValueOrDefault();
     }
 
     public Accessible OccupiedAccessible()
@@ -25,15 +25,15 @@ namespace Timberborn.CharacterNavigation
       // above.
       Vector3Int gridCoordinates = NavigationCoordinateSystem.WorldToGridInt(this.Transform.position);
       BlockObject bottomObject = _blockService.GetBottomObjectAt(gridCoordinates);
-      if ((bool) bottomObject)
+      if (bottomObject)
       {
-        Accessible enabledComponent = bottomObject.GetEnabledComponent<Accessible>();
+        Accessible accessible = bottomObject.GetEnabledComponent<Accessible>();
         // Accessibles with several access points are ignored, so callers only ever get one
         // unambiguous entrance.
-        if ((bool) enabledComponent && enabledComponent.HasSingleAccess)
-          return enabledComponent;
+        if (accessible && accessible.HasSingleAccess)
+          return accessible;
       }
-      return (Accessible) null;
+      return null;
     }
   }
 }
