@@ -13,10 +13,9 @@ namespace Timberborn.CharacterNavigation
 
     public Vector3 CurrentAccessOrPosition()
     {
-      // Null when no single-access Accessible is under the character, or its single access is
-      // blocked.
-      Vector3? unblockedSingleAccess = OccupiedAccessible()?.UnblockedSingleAccess;
-      return !unblockedSingleAccess.HasValue ? this.Transform.position : unblockedSingleAccess.GetValueOrDefault();
+      // The access is null when no single-access Accessible is under the character, or its single
+      // access is blocked.
+      return OccupiedAccessible()?.UnblockedSingleAccess ?? this.Transform.position;
     }
 
     public Accessible OccupiedAccessible()
