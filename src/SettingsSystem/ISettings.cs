@@ -25,7 +25,7 @@ namespace Timberborn.SettingsSystem
         public event EventHandler<SettingChangedEventArgs<float>> SoundsVolumeChanged;
 
         /// <summary>
-        /// Volume of the sounds played in the gamee.
+        /// Volume of the sounds played in the game.
         /// </summary>
         public float SoundsVolume { get; }
 
@@ -55,7 +55,7 @@ namespace Timberborn.SettingsSystem
         public event EventHandler<SettingChangedEventArgs<string>> GamepadMapsChanged;
 
         /// <summary>
-        /// Name of the Gampepad Cursor Control key bindings set file.
+        /// Name of the Gamepad Cursor Control key bindings set file.
         /// </summary>
         public string GamepadMaps { get; }
 
