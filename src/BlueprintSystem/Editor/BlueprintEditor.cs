@@ -55,7 +55,7 @@ namespace Timberborn.BlueprintSystem.Editor
       EditorApplication.update += new EditorApplication.CallbackFunction(this.Update);
       SceneView.duringSceneGui += new Action<SceneView>(this.DrawPreview);
       Undo.undoRedoEvent += new Undo.UndoRedoEventCallback(this.UndoRedoEvent);
-      BluperintDiskChangeListener.BlueprintChanged += new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
+      BlueprintDiskChangeListener.BlueprintChanged += new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
       this._blueprintEditorAsset = new BlueprintEditorAsset((BlueprintAsset) this.target);
       this._blueprintElementSaver = BlueprintElementSaver.Create(this.BlueprintAsset);
       // Edits only raise a flag. Update flushes them in batches.
@@ -92,7 +92,7 @@ namespace Timberborn.BlueprintSystem.Editor
       EditorApplication.update -= new EditorApplication.CallbackFunction(this.Update);
       SceneView.duringSceneGui -= new Action<SceneView>(this.DrawPreview);
       Undo.undoRedoEvent -= new Undo.UndoRedoEventCallback(this.UndoRedoEvent);
-      BluperintDiskChangeListener.BlueprintChanged -= new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
+      BlueprintDiskChangeListener.BlueprintChanged -= new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
       if (!this._disableAssetUpdate)
       {
         this.UpdateAsset();
@@ -143,7 +143,7 @@ namespace Timberborn.BlueprintSystem.Editor
       if (!((Object) blueprintAsset == (Object) this.BlueprintAsset))
         return;
       // Handles only the first matching disk change. This instance stops listening afterwards.
-      BluperintDiskChangeListener.BlueprintChanged -= new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
+      BlueprintDiskChangeListener.BlueprintChanged -= new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
       this._blueprintEditorAsset.SyncWithDisk();
       this.Reimport();
     }

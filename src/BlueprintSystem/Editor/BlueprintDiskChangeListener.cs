@@ -8,7 +8,7 @@ namespace Timberborn.BlueprintSystem.Editor;
 /// Raises BlueprintChanged for every imported file with the blueprint extension that loads as a
 /// BlueprintAsset; deletions and moves are ignored.
 /// </summary>
-internal class BluperintDiskChangeListener : AssetPostprocessor
+internal class BlueprintDiskChangeListener : AssetPostprocessor
 {
   public static event EventHandler<BlueprintAsset> BlueprintChanged;
 
@@ -25,7 +25,7 @@ internal class BluperintDiskChangeListener : AssetPostprocessor
         BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(path);
         if ((UnityEngine.Object) asset != (UnityEngine.Object) null)
         {
-          EventHandler<BlueprintAsset> blueprintChanged = BluperintDiskChangeListener.BlueprintChanged;
+          EventHandler<BlueprintAsset> blueprintChanged = BlueprintDiskChangeListener.BlueprintChanged;
           if (blueprintChanged != null)
             blueprintChanged((object) null, asset);
         }
