@@ -31,7 +31,7 @@ namespace Timberborn.BlueprintSystem.Editor
             // mutates the child collection itself.
             _listView = new ListView
             {
-                itemsSource = (System.Collections.IList)Children,
+                itemsSource = Children,
                 showFoldoutHeader = true,
                 headerTitle = ObjectNames.NicifyVariableName(Name),
                 showAddRemoveFooter = true,

@@ -95,7 +95,7 @@ namespace Timberborn.BlueprintSystem.Editor
         {
             // Cycles through the modes BothVisible, then ObjectOnly, then PathOnly, then back,
             // with no mode stored meaning BothVisible. For example, a stored 2 gives (2+1)%3 = 0.
-            FieldsState newState = (FieldsState)(((int)EditorPrefs.GetInt(FieldsStateKey, (int)FieldsState.BothVisible) + 1) % 3);
+            FieldsState newState = (FieldsState)((EditorPrefs.GetInt(FieldsStateKey, (int)FieldsState.BothVisible) + 1) % 3);
             EditorPrefs.SetInt(FieldsStateKey, (int)newState);
             SetFieldsState();
             FieldsStateChanged?.Invoke(this, EventArgs.Empty);

@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using Timberborn.AssetSystem;
@@ -52,14 +51,14 @@ namespace Timberborn.BlueprintSystem.Editor
     /// </summary>
     public void OnEnable()
     {
-      EditorApplication.update += new EditorApplication.CallbackFunction(this.Update);
-      SceneView.duringSceneGui += new Action<SceneView>(this.DrawPreview);
-      Undo.undoRedoEvent += new Undo.UndoRedoEventCallback(this.UndoRedoEvent);
-      BlueprintDiskChangeListener.BlueprintChanged += new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
+      EditorApplication.update += this.Update;
+      SceneView.duringSceneGui += this.DrawPreview;
+      Undo.undoRedoEvent += this.UndoRedoEvent;
+      BlueprintDiskChangeListener.BlueprintChanged += this.OnBlueprintChanged;
       this._blueprintEditorAsset = new BlueprintEditorAsset((BlueprintAsset) this.target);
       this._blueprintElementSaver = BlueprintElementSaver.Create(this.BlueprintAsset);
       // Edits only raise a flag. Update flushes them in batches.
-      this.RootBlueprintElement.BlueprintChanged += (EventHandler) ((_, _) => this._wasChanged = true);
+      this.RootBlueprintElement.BlueprintChanged += (_, _) => this._wasChanged = true;
       this._blueprintImporter = (BlueprintImporter) AssetImporter.GetAtPath(AssetDatabase.GetAssetPath(this.target));
       // With validation disabled the tree is never built in the inspector, and it is never saved
       // back. Only the raw text field writes content.
@@ -75,12 +74,12 @@ namespace Timberborn.BlueprintSystem.Editor
     {
       VisualElement parent = new VisualElement();
       Resources.Load<VisualTreeAsset>("UI/Views/Editor/BlueprintSystem/BlueprintEditor").CloneTree(parent);
-      parent.Q<Button>("PreviewButton").RegisterCallback<ClickEvent>((EventCallback<ClickEvent>) (_ => this.OpenPreview(true)));
+      parent.Q<Button>("PreviewButton").RegisterCallback<ClickEvent>(_ => this.OpenPreview(true));
       // The tree view is shown only while validation is enabled.
       if (!this._blueprintImporter.DisableBlueprintValidation)
         parent.Q<VisualElement>("Content").Add(this.RootBlueprintElement.CreateVisualElement());
       Toggle q = parent.Q<Toggle>("BlueprintValidationToggle");
-      q.RegisterValueChangedCallback(new EventCallback<ChangeEvent<bool>>(this.UpdateBlueprintValidation));
+      q.RegisterValueChangedCallback(this.UpdateBlueprintValidation);
       // Sets the initial state without raising UpdateBlueprintValidation.
       q.SetValueWithoutNotify(this._blueprintImporter.DisableBlueprintValidation);
       this.InitializeEditableText(parent);
@@ -89,10 +88,10 @@ namespace Timberborn.BlueprintSystem.Editor
 
     public void OnDisable()
     {
-      EditorApplication.update -= new EditorApplication.CallbackFunction(this.Update);
-      SceneView.duringSceneGui -= new Action<SceneView>(this.DrawPreview);
-      Undo.undoRedoEvent -= new Undo.UndoRedoEventCallback(this.UndoRedoEvent);
-      BlueprintDiskChangeListener.BlueprintChanged -= new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
+      EditorApplication.update -= this.Update;
+      SceneView.duringSceneGui -= this.DrawPreview;
+      Undo.undoRedoEvent -= this.UndoRedoEvent;
+      BlueprintDiskChangeListener.BlueprintChanged -= this.OnBlueprintChanged;
       if (!this._disableAssetUpdate)
       {
         this.UpdateAsset();
@@ -140,10 +139,10 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private void OnBlueprintChanged(object a, BlueprintAsset blueprintAsset)
     {
-      if (!((Object) blueprintAsset == (Object) this.BlueprintAsset))
+      if (!(blueprintAsset == this.BlueprintAsset))
         return;
       // Handles only the first matching disk change. This instance stops listening afterwards.
-      BlueprintDiskChangeListener.BlueprintChanged -= new EventHandler<BlueprintAsset>(this.OnBlueprintChanged);
+      BlueprintDiskChangeListener.BlueprintChanged -= this.OnBlueprintChanged;
       this._blueprintEditorAsset.SyncWithDisk();
       this.Reimport();
     }
@@ -173,7 +172,7 @@ namespace Timberborn.BlueprintSystem.Editor
       // Runs backwards because DestroyImmediate detaches the child at once, which would shift the
       // indices of a forward loop.
       for (int index = transform.childCount - 1; index >= 0; --index)
-        Object.DestroyImmediate((Object) transform.GetChild(index).gameObject);
+        Object.DestroyImmediate(transform.GetChild(index).gameObject);
       // The flag is cleared before the build, so any rebuild request raised while building
       // survives to the next Update.
       this.RootBlueprintElement.ClearPreviewRebuildFlag();
@@ -187,9 +186,9 @@ namespace Timberborn.BlueprintSystem.Editor
       if (evt.newValue == this._blueprintImporter.DisableBlueprintValidation)
         return;
       // The undo is recorded before the mutation so that undo restores the previous flag.
-      Undo.RecordObject((Object) this._blueprintImporter, $"{BlueprintElementSaver.RedoName} {this.BlueprintAsset.Path}");
+      Undo.RecordObject(this._blueprintImporter, $"{BlueprintElementSaver.RedoName} {this.BlueprintAsset.Path}");
       this._blueprintImporter.DisableBlueprintValidation = evt.newValue;
-      EditorUtility.SetDirty((Object) this._blueprintImporter);
+      EditorUtility.SetDirty(this._blueprintImporter);
       this._blueprintImporter.SaveAndReimport();
     }
 
@@ -198,22 +197,22 @@ namespace Timberborn.BlueprintSystem.Editor
       Foldout foldout = root.Q<Foldout>("BlueprintEditableText");
       this._textField = foldout.Q<TextField>();
       this._textField.value = this.BlueprintAsset.Content;
-      this._textField.RegisterCallback<FocusOutEvent>((EventCallback<FocusOutEvent>) (_ =>
+      this._textField.RegisterCallback<FocusOutEvent>(_ =>
       {
         // Commits raw text only when focus leaves the field and the text differs. Then it
         // reimports so the asset reflects the new text.
-        if (((BaseField<string>) this._textField).value != this.BlueprintAsset.Content)
+        if (this._textField.value != this.BlueprintAsset.Content)
         {
-          this._blueprintElementSaver.Save(((BaseField<string>) this._textField).value);
+          this._blueprintElementSaver.Save(this._textField.value);
           this.Reimport();
         }
-      }));
+      });
       foldout.Setup("BlueprintEditor_editableText", false);
     }
 
     private void Reimport()
     {
-      string assetPath = AssetDatabase.GetAssetPath((Object) this.BlueprintAsset);
+      string assetPath = AssetDatabase.GetAssetPath(this.BlueprintAsset);
       // Skips the import when the asset has been deleted or moved away.
       if (!AssetDatabase.AssetPathExists(assetPath))
         return;

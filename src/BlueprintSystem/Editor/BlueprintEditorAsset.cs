@@ -26,7 +26,7 @@ namespace Timberborn.BlueprintSystem.Editor
       // No disk access in play mode or while entering it.
       if (EditorApplication.isPlayingOrWillChangePlaymode)
         return;
-      string assetPath = AssetDatabase.GetAssetPath((UnityEngine.Object) this.BlueprintAsset);
+      string assetPath = AssetDatabase.GetAssetPath(this.BlueprintAsset);
       if (string.IsNullOrEmpty(assetPath) || !File.Exists(assetPath))
         return;
       string end = File.ReadAllText(assetPath);
@@ -34,7 +34,7 @@ namespace Timberborn.BlueprintSystem.Editor
         return;
       this.BlueprintAsset.SetContent(end);
       // Marks the asset dirty so Unity persists the content taken from disk.
-      EditorUtility.SetDirty((UnityEngine.Object) this.BlueprintAsset);
+      EditorUtility.SetDirty(this.BlueprintAsset);
     }
 
     public void SetContentAndSave(string content)
@@ -47,7 +47,7 @@ namespace Timberborn.BlueprintSystem.Editor
     {
       if (EditorApplication.isPlayingOrWillChangePlaymode)
         return;
-      string assetPath = AssetDatabase.GetAssetPath((UnityEngine.Object) this.BlueprintAsset);
+      string assetPath = AssetDatabase.GetAssetPath(this.BlueprintAsset);
       // Skips the write when the file already holds this exact content. This avoids touching the
       // file needlessly.
       if (string.IsNullOrEmpty(assetPath) || !File.Exists(assetPath) || BlueprintEditorAsset.WriteInProgress.Contains(assetPath) || File.ReadAllText(assetPath) == this.BlueprintAsset.Content)

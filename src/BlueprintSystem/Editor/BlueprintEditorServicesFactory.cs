@@ -20,7 +20,7 @@ namespace Timberborn.BlueprintSystem.Editor
       AdvancedDeserializer advancedDeserializer = new AdvancedDeserializer(Enumerable.Empty<IDeserializer>());
       SerializedObjectReaderWriter objectReaderWriter = new SerializedObjectReaderWriter(new JsonMerger());
       BlueprintFileBundleLoader bundleLoader = new BlueprintFileBundleLoader(assetLoader);
-      return new BlueprintDeserializer(new BasicDeserializer(objectDeserializer), (IAdvancedDeserializer) advancedDeserializer, objectReaderWriter, bundleLoader);
+      return new BlueprintDeserializer(new BasicDeserializer(objectDeserializer), advancedDeserializer, objectReaderWriter, bundleLoader);
     }
 
     public static BlueprintFileBundleLoader CreateBlueprintFileBundleLoader()

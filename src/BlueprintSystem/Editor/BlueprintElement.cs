@@ -91,7 +91,7 @@ namespace Timberborn.BlueprintSystem.Editor
       EventHandler nameChanged = this.NameChanged;
       if (nameChanged == null)
         return;
-      nameChanged((object) this, EventArgs.Empty);
+      nameChanged(this, EventArgs.Empty);
     }
 
     public virtual void BindVisualElement(VisualElement visualElement)
@@ -118,7 +118,7 @@ namespace Timberborn.BlueprintSystem.Editor
     protected BlueprintElement GetChild(string name)
     {
       // Throws unless exactly one child has this name.
-      return this.Children.Single<BlueprintElement>((Func<BlueprintElement, bool>) (child => child.Name == name));
+      return this.Children.Single<BlueprintElement>(child => child.Name == name);
     }
 
     protected T GetParentRecursive<T>() where T : BlueprintElement
@@ -139,7 +139,7 @@ namespace Timberborn.BlueprintSystem.Editor
       if (this.Parent != null)
         this.Parent.RemoveChild(this);
       else
-        Debug.LogError((object) ("Cannot remove " + this.Name + " as it has no parent."));
+        Debug.LogError("Cannot remove " + this.Name + " as it has no parent.");
     }
 
     protected virtual void OnInitialize()
@@ -154,12 +154,12 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private T GetChildRecursive<T>() where T : BlueprintElement
     {
-      if ((object) (this as T) != null)
+      if ((this as T) != null)
         return (T) this;
       foreach (BlueprintElement child in this.Children)
       {
         T childRecursive = child.GetChildRecursive<T>();
-        if ((object) childRecursive != null)
+        if (childRecursive != null)
           return childRecursive;
       }
       return default (T);
@@ -172,12 +172,12 @@ namespace Timberborn.BlueprintSystem.Editor
         // OnRemoved runs before Parent is cleared, so the removed child can still reach its former
         // parent.
         child.OnRemoved();
-        child.Parent = (BlueprintElement) null;
+        child.Parent = null;
         this.RequestPreviewRebuild();
         this.OnChildChanged();
       }
       else
-        Debug.LogError((object) ("Child " + child.Name + " not found in " + this.Name + "."));
+        Debug.LogError("Child " + child.Name + " not found in " + this.Name + ".");
     }
   }
 }

@@ -32,9 +32,9 @@ namespace Timberborn.BlueprintSystem.Editor
       }
       catch (Exception ex)
       {
-        Debug.LogError((object) ex);
+        Debug.LogError(ex);
         // On failure the error element is neither initialized nor attached to the parent.
-        return (BlueprintElement) new ErrorBlueprintElement();
+        return new ErrorBlueprintElement();
       }
     }
 
@@ -51,22 +51,22 @@ namespace Timberborn.BlueprintSystem.Editor
           return BlueprintElementFactory.CreateGenericElement(type, typeof (PrimitiveBlueprintElement<>));
         // Checked before the general ImmutableArray case.
         case Type type1 when type1 == typeof (System.Collections.Immutable.ImmutableArray<Blueprint>):
-          return (BlueprintElement) new ChildrenRootWrapperBlueprintElement();
+          return new ChildrenRootWrapperBlueprintElement();
         case Type type2 when type2 == typeof (Blueprint):
           // Only a parentless Blueprint becomes the root. A child Blueprint whose name contains
           // the nested keyword becomes a nested element.
-          return parent == null ? (BlueprintElement) new RootBlueprintElement() : (name.Contains(JsonKeywords.Nested) ? (BlueprintElement) new NestedBlueprintElement() : (BlueprintElement) new ChildRootBlueprintElement());
+          return parent == null ? new RootBlueprintElement() : (name.Contains(JsonKeywords.Nested) ? new NestedBlueprintElement() : new ChildRootBlueprintElement());
         case Type type3 when type3 == typeof (SerializedObject):
-          return (BlueprintElement) new ChildRootBlueprintElement();
+          return new ChildRootBlueprintElement();
         case Type type4 when BlueprintElementFactory.CustomEditorTypes.TryGetValue(type4, out Type customEditorType):
           return BlueprintElementFactory.CreateCustomElement(customEditorType);
         case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (System.Collections.Immutable.ImmutableArray<>):
           // The element is built for the item type, not the array type.
-          return BlueprintElementFactory.CreateGenericElement(((IEnumerable<Type>) type.GenericTypeArguments).First<Type>(), typeof (ArrayBlueprintElement<>));
+          return BlueprintElementFactory.CreateGenericElement(type.GenericTypeArguments.First<Type>(), typeof (ArrayBlueprintElement<>));
         case {} when type.IsEnum:
           return BlueprintElementFactory.CreateGenericElement(type, typeof (EnumBlueprintElement<>));
         case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (AssetRef<>):
-          return BlueprintElementFactory.CreateGenericElement(((IEnumerable<Type>) type.GenericTypeArguments).First<Type>(), typeof (AssetRefBlueprintElement<>));
+          return BlueprintElementFactory.CreateGenericElement(type.GenericTypeArguments.First<Type>(), typeof (AssetRefBlueprintElement<>));
         case {} when type.IsSerializable && !type.IsPrimitive && type != typeof (string):
           return BlueprintElementFactory.CreateGenericElement(type, typeof (ObjectBlueprintElement<>));
         default:
@@ -76,7 +76,7 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private static Dictionary<Type, Type> GetCustomEditorTypes()
     {
-      return ((IEnumerable<Assembly>) AppDomain.CurrentDomain.GetAssemblies()).SelectMany<Assembly, Type>((Func<Assembly, IEnumerable<Type>>) (assembly => (IEnumerable<Type>) assembly.GetTypes())).Where<Type>((Func<Type, bool>) (type => (Attribute) type.GetCustomAttribute(typeof (CustomBlueprintEditorAttribute)) != (Attribute) null)).ToDictionary<Type, Type, Type>((Func<Type, Type>) (type => type.GetCustomAttribute<CustomBlueprintEditorAttribute>().TargetType), (Func<Type, Type>) (type => type));
+      return AppDomain.CurrentDomain.GetAssemblies().SelectMany<Assembly, Type>(assembly => assembly.GetTypes()).Where<Type>(type => type.GetCustomAttribute(typeof (CustomBlueprintEditorAttribute)) != null).ToDictionary<Type, Type, Type>(type => type.GetCustomAttribute<CustomBlueprintEditorAttribute>().TargetType, type => type);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ namespace Timberborn.BlueprintSystem.Editor
       {
         string assetPath = AssetDatabase.GUIDToAssetPath(findAsset);
         BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(assetPath);
-        if ((UnityEngine.Object) asset != (UnityEngine.Object) null)
+        if (asset != null)
         {
           BlueprintImporter atPath = AssetImporter.GetAtPath(assetPath) as BlueprintImporter;
           // Blueprints with validation disabled are left untouched.
@@ -55,7 +55,7 @@ namespace Timberborn.BlueprintSystem.Editor
       BlueprintFileBundle singleBundle = BlueprintFileBundle.CreateSingle(blueprintAsset);
       Blueprint instance = blueprintDeserializer.DeserializeSafe(singleBundle);
       // If building fails, the factory returns an error element and no saver is made.
-      if (BlueprintElementFactory.Create(typeof (Blueprint), (object) instance, blueprintAsset.Name, (BlueprintElement) null) is not RootBlueprintElement rootBlueprintElement)
+      if (BlueprintElementFactory.Create(typeof (Blueprint), instance, blueprintAsset.Name, null) is not RootBlueprintElement rootBlueprintElement)
         return null;
       // Each saver wraps the asset anew, which adds another OnValidated handler.
       BlueprintEditorAsset blueprintEditorAsset = new BlueprintEditorAsset(blueprintAsset);
@@ -75,9 +75,9 @@ namespace Timberborn.BlueprintSystem.Editor
       if (content == blueprintAsset.Content)
                 return;
       // Recorded before the content changes, so undo restores the previous text.
-      Undo.RecordObject((UnityEngine.Object) blueprintAsset, $"{BlueprintElementSaver.RedoName} {blueprintAsset.Path}");
+      Undo.RecordObject(blueprintAsset, $"{BlueprintElementSaver.RedoName} {blueprintAsset.Path}");
       this._blueprintEditorEditorAsset.SetContentAndSave(content);
-      EditorUtility.SetDirty((UnityEngine.Object) blueprintAsset);
+      EditorUtility.SetDirty(blueprintAsset);
     }
   }
 }

@@ -36,8 +36,8 @@ namespace Timberborn.BlueprintSystem.Editor
       // Files without an asset bundle name count as built-in content.
       string modBpDeclaredModName = string.IsNullOrEmpty(this.assetBundleName) ? BlueprintImporter.BuiltInName : BlueprintImporter.GetModName(ctx.assetPath);
       BlueprintAsset modBlueprintAsset = BlueprintAsset.Create(normalizedModBpPath, modBpContent, modBpDeclaredModName);
-      ctx.AddObjectToAsset("BlueprintAsset", (UnityEngine.Object) modBlueprintAsset);
-      ctx.SetMainObject((UnityEngine.Object) modBlueprintAsset);
+      ctx.AddObjectToAsset("BlueprintAsset", modBlueprintAsset);
+      ctx.SetMainObject(modBlueprintAsset);
     }
 
     private static string GetModName(string assetPath)

@@ -13,8 +13,8 @@ namespace Timberborn.BlueprintSystem.Editor
       File.WriteAllText(uniqueBlueprintPath, "{}");
       AssetDatabase.ImportAsset(uniqueBlueprintPath);
       BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(uniqueBlueprintPath);
-      Selection.activeObject = (UnityEngine.Object) asset;
-      EditorGUIUtility.PingObject((UnityEngine.Object) asset);
+      Selection.activeObject = asset;
+      EditorGUIUtility.PingObject(asset);
     }
 
     private static string GetUniqueBlueprintPath(string name)
@@ -24,13 +24,13 @@ namespace Timberborn.BlueprintSystem.Editor
       int num = 1;
       // Tries "NewBlueprint (1)", then "(2)" and onward until the name is free.
       while (File.Exists(path))
-        path = Path.Combine(selectedPathOrRoot, string.Format("{0} ({1}){2}", (object) name, (object) (num++), (object) BlueprintAsset.FullExtension));
+        path = Path.Combine(selectedPathOrRoot, string.Format("{0} ({1}){2}", name, num++, BlueprintAsset.FullExtension));
       return path;
     }
 
     private static string GetSelectedPathOrRoot()
     {
-      if (Selection.activeObject != (UnityEngine.Object) null)
+      if (Selection.activeObject != null)
       {
         string assetPath = AssetDatabase.GetAssetPath(Selection.activeObject);
         if (!string.IsNullOrEmpty(assetPath))

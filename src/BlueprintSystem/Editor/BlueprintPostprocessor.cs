@@ -16,7 +16,7 @@ namespace Timberborn.BlueprintSystem.Editor
       foreach (string movedAsset in movedAssets)
       {
         // Only moved files that load as BlueprintAsset are reimported.
-        if (movedAsset.EndsWith(BlueprintAsset.FullExtension) && (UnityEngine.Object) AssetDatabase.LoadAssetAtPath<BlueprintAsset>(movedAsset) != (UnityEngine.Object) null)
+        if (movedAsset.EndsWith(BlueprintAsset.FullExtension) && AssetDatabase.LoadAssetAtPath<BlueprintAsset>(movedAsset) != null)
           AssetDatabase.ImportAsset(movedAsset);
       }
     }
