@@ -116,7 +116,7 @@ namespace Timberborn.BlueprintSystem.Editor
             
             public void AddAsset(string assetPath) => _assets.Add(assetPath);
 
-            public FolderNode GetOrAdd(string assetPath) => _children.GetOrAdd(assetPath);
+            public FolderNode GetOrAdd(string folderName) => _children.GetOrAdd(folderName);
         }
     }
 }

@@ -78,10 +78,10 @@ namespace Timberborn.BlueprintSystem.Editor
       // The tree view is shown only while validation is enabled.
       if (!this._blueprintImporter.DisableBlueprintValidation)
         parent.Q<VisualElement>("Content").Add(this.RootBlueprintElement.CreateVisualElement());
-      Toggle q = parent.Q<Toggle>("BlueprintValidationToggle");
-      q.RegisterValueChangedCallback(this.UpdateBlueprintValidation);
+      Toggle validationToggle = parent.Q<Toggle>("BlueprintValidationToggle");
+      validationToggle.RegisterValueChangedCallback(this.UpdateBlueprintValidation);
       // Sets the initial state without raising UpdateBlueprintValidation.
-      q.SetValueWithoutNotify(this._blueprintImporter.DisableBlueprintValidation);
+      validationToggle.SetValueWithoutNotify(this._blueprintImporter.DisableBlueprintValidation);
       this.InitializeEditableText(parent);
       return parent;
     }
@@ -137,7 +137,7 @@ namespace Timberborn.BlueprintSystem.Editor
       this.Reimport();
     }
 
-    private void OnBlueprintChanged(object a, BlueprintAsset blueprintAsset)
+    private void OnBlueprintChanged(object sender, BlueprintAsset blueprintAsset)
     {
       if (!(blueprintAsset == this.BlueprintAsset))
         return;

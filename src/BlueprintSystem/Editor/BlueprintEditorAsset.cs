@@ -29,10 +29,10 @@ namespace Timberborn.BlueprintSystem.Editor
       string assetPath = AssetDatabase.GetAssetPath(this.BlueprintAsset);
       if (string.IsNullOrEmpty(assetPath) || !File.Exists(assetPath))
         return;
-      string end = File.ReadAllText(assetPath);
-      if (end == this.BlueprintAsset.Content)
+      string diskContent = File.ReadAllText(assetPath);
+      if (diskContent == this.BlueprintAsset.Content)
         return;
-      this.BlueprintAsset.SetContent(end);
+      this.BlueprintAsset.SetContent(diskContent);
       // Marks the asset dirty so Unity persists the content taken from disk.
       EditorUtility.SetDirty(this.BlueprintAsset);
     }

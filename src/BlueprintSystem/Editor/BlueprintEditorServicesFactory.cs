@@ -13,14 +13,14 @@ namespace Timberborn.BlueprintSystem.Editor
     public static BlueprintDeserializer CreateBlueprintDeserializer()
     {
       IAssetLoader assetLoader = EditorAssetService.CreateAssetLoader();
-      AssetRefDeserializer objectDeserializer = new AssetRefDeserializer(assetLoader);
+      AssetRefDeserializer assetRefDeserializer = new AssetRefDeserializer(assetLoader);
       // Safe mode is enabled for asset references resolved in the editor.
-      objectDeserializer.EnableSafeMode();
+      assetRefDeserializer.EnableSafeMode();
       // No advanced deserializers are registered here.
       AdvancedDeserializer advancedDeserializer = new AdvancedDeserializer(Enumerable.Empty<IDeserializer>());
       SerializedObjectReaderWriter objectReaderWriter = new SerializedObjectReaderWriter(new JsonMerger());
       BlueprintFileBundleLoader bundleLoader = new BlueprintFileBundleLoader(assetLoader);
-      return new BlueprintDeserializer(new BasicDeserializer(objectDeserializer), advancedDeserializer, objectReaderWriter, bundleLoader);
+      return new BlueprintDeserializer(new BasicDeserializer(assetRefDeserializer), advancedDeserializer, objectReaderWriter, bundleLoader);
     }
 
     public static BlueprintFileBundleLoader CreateBlueprintFileBundleLoader()

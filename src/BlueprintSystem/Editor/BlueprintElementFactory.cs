@@ -50,15 +50,15 @@ namespace Timberborn.BlueprintSystem.Editor
         case null:
           return BlueprintElementFactory.CreateGenericElement(type, typeof (PrimitiveBlueprintElement<>));
         // Checked before the general ImmutableArray case.
-        case Type type1 when type1 == typeof (System.Collections.Immutable.ImmutableArray<Blueprint>):
+        case Type blueprintArrayType when blueprintArrayType == typeof (System.Collections.Immutable.ImmutableArray<Blueprint>):
           return new ChildrenRootWrapperBlueprintElement();
-        case Type type2 when type2 == typeof (Blueprint):
+        case Type blueprintType when blueprintType == typeof (Blueprint):
           // Only a parentless Blueprint becomes the root. A child Blueprint whose name contains
           // the nested keyword becomes a nested element.
           return parent == null ? new RootBlueprintElement() : (name.Contains(JsonKeywords.Nested) ? new NestedBlueprintElement() : new ChildRootBlueprintElement());
-        case Type type3 when type3 == typeof (SerializedObject):
+        case Type serializedObjectType when serializedObjectType == typeof (SerializedObject):
           return new ChildRootBlueprintElement();
-        case Type type4 when BlueprintElementFactory.CustomEditorTypes.TryGetValue(type4, out Type customEditorType):
+        case Type targetType when BlueprintElementFactory.CustomEditorTypes.TryGetValue(targetType, out Type customEditorType):
           return BlueprintElementFactory.CreateCustomElement(customEditorType);
         case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (System.Collections.Immutable.ImmutableArray<>):
           // The element is built for the item type, not the array type.

@@ -13,7 +13,7 @@ namespace Timberborn.BlueprintSystem.Editor
     /// </summary>
     public static readonly string RedoName = "Update blueprint";
     
-    private readonly BlueprintEditorAsset _blueprintEditorEditorAsset;
+    private readonly BlueprintEditorAsset _blueprintEditorAsset;
     private readonly SerializedObjectReaderWriter _serializedObjectReaderWriter = new SerializedObjectReaderWriter(new JsonMerger());
     /// <summary>
     /// Created lazily once and shared by all savers.
@@ -27,21 +27,21 @@ namespace Timberborn.BlueprintSystem.Editor
       BlueprintEditorAsset blueprintEditorAsset)
     {
       this.RootBlueprintElement = rootBlueprintElement;
-      this._blueprintEditorEditorAsset = blueprintEditorAsset;
+      this._blueprintEditorAsset = blueprintEditorAsset;
     }
 
     [MenuItem("Timberborn/Resave all blueprints", false, 250)]
     public static void ResaveAllBlueprints()
     {
-      foreach (string findAsset in AssetDatabase.FindAssets("t:BlueprintAsset"))
+      foreach (string guid in AssetDatabase.FindAssets("t:BlueprintAsset"))
       {
-        string assetPath = AssetDatabase.GUIDToAssetPath(findAsset);
+        string assetPath = AssetDatabase.GUIDToAssetPath(guid);
         BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(assetPath);
         if (asset != null)
         {
-          BlueprintImporter atPath = AssetImporter.GetAtPath(assetPath) as BlueprintImporter;
+          BlueprintImporter importer = AssetImporter.GetAtPath(assetPath) as BlueprintImporter;
           // Blueprints with validation disabled are left untouched.
-          if (atPath != null && !atPath.DisableBlueprintValidation)
+          if (importer != null && !importer.DisableBlueprintValidation)
             BlueprintElementSaver.Create(asset)?.Save();
         }
       }
@@ -53,9 +53,9 @@ namespace Timberborn.BlueprintSystem.Editor
         blueprintDeserializer = BlueprintEditorServicesFactory.CreateBlueprintDeserializer();
 
       BlueprintFileBundle singleBundle = BlueprintFileBundle.CreateSingle(blueprintAsset);
-      Blueprint instance = blueprintDeserializer.DeserializeSafe(singleBundle);
+      Blueprint blueprint = blueprintDeserializer.DeserializeSafe(singleBundle);
       // If building fails, the factory returns an error element and no saver is made.
-      if (BlueprintElementFactory.Create(typeof (Blueprint), instance, blueprintAsset.Name, null) is not RootBlueprintElement rootBlueprintElement)
+      if (BlueprintElementFactory.Create(typeof (Blueprint), blueprint, blueprintAsset.Name, null) is not RootBlueprintElement rootBlueprintElement)
         return null;
       // Each saver wraps the asset anew, which adds another OnValidated handler.
       BlueprintEditorAsset blueprintEditorAsset = new BlueprintEditorAsset(blueprintAsset);
@@ -70,13 +70,13 @@ namespace Timberborn.BlueprintSystem.Editor
 
     public void Save(string content)
     {
-      BlueprintAsset blueprintAsset = this._blueprintEditorEditorAsset.BlueprintAsset;
+      BlueprintAsset blueprintAsset = this._blueprintEditorAsset.BlueprintAsset;
       // Unchanged content records no undo step and causes no write.
       if (content == blueprintAsset.Content)
                 return;
       // Recorded before the content changes, so undo restores the previous text.
       Undo.RecordObject(blueprintAsset, $"{BlueprintElementSaver.RedoName} {blueprintAsset.Path}");
-      this._blueprintEditorEditorAsset.SetContentAndSave(content);
+      this._blueprintEditorAsset.SetContentAndSave(content);
       EditorUtility.SetDirty(blueprintAsset);
     }
   }

@@ -43,17 +43,17 @@ namespace Timberborn.BlueprintSystem.Editor
     private static string GetModName(string assetPath)
     {
       // For ".../Mods/X/Sub/a.blueprint.json", the manifest is looked up in ".../Mods/X".
-      string[] array = Path.GetFullPath(assetPath).Split(Path.DirectorySeparatorChar, StringSplitOptions.None);
-      int index = Array.IndexOf<string>(array, UserFolderModsProvider.ModsDirectoryName);
-      if (index != -1 && array.Length > index + 1)
+      string[] segments = Path.GetFullPath(assetPath).Split(Path.DirectorySeparatorChar, StringSplitOptions.None);
+      int index = Array.IndexOf<string>(segments, UserFolderModsProvider.ModsDirectoryName);
+      if (index != -1 && segments.Length > index + 1)
       {
-        string path = string.Join<string>(Path.DirectorySeparatorChar, array.Take<string>(index + 2));
+        string path = string.Join<string>(Path.DirectorySeparatorChar, segments.Take<string>(index + 2));
         ModManifest manifest;
         if (BlueprintImporter.ManifestLoader.TryLoadManifest(path, out manifest))
         {
-          string str = array[index + 1];
+          string modFolderName = segments[index + 1];
           // Falls back from manifest Name to Id to the folder name.
-          return manifest.Name ?? manifest.Id ?? str;
+          return manifest.Name ?? manifest.Id ?? modFolderName;
         }
       }
       // Used when there is no mods folder in the path, nothing follows it, or no manifest loads.

@@ -21,10 +21,10 @@ namespace Timberborn.BlueprintSystem.Editor
     {
       string selectedPathOrRoot = BlueprintMenuItem.GetSelectedPathOrRoot();
       string path = Path.Combine(selectedPathOrRoot, name + BlueprintAsset.FullExtension);
-      int num = 1;
+      int suffixNumber = 1;
       // Tries "NewBlueprint (1)", then "(2)" and onward until the name is free.
       while (File.Exists(path))
-        path = Path.Combine(selectedPathOrRoot, string.Format("{0} ({1}){2}", name, num++, BlueprintAsset.FullExtension));
+        path = Path.Combine(selectedPathOrRoot, string.Format("{0} ({1}){2}", name, suffixNumber++, BlueprintAsset.FullExtension));
       return path;
     }
 
