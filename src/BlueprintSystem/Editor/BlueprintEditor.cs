@@ -14,7 +14,7 @@ namespace Timberborn.BlueprintSystem.Editor
   internal class BlueprintEditor : UnityEditor.Editor
   {
     /// <summary>
-    /// Starts running so that the first throttled save in Update is not held back by the 500 ms
+    /// Started anew in OnEnable, so the first throttled save in Update also waits for the 500 ms
     /// cooldown.
     /// </summary>
     private Stopwatch _cooldownStopwatch = new Stopwatch();
@@ -139,7 +139,7 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private void OnBlueprintChanged(object sender, BlueprintAsset blueprintAsset)
     {
-      if (!(blueprintAsset == this.BlueprintAsset))
+      if (blueprintAsset != this.BlueprintAsset)
         return;
       // Handles only the first matching disk change. This instance stops listening afterwards.
       BlueprintDiskChangeListener.BlueprintChanged -= this.OnBlueprintChanged;
