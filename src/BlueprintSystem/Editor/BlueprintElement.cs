@@ -88,10 +88,7 @@ namespace Timberborn.BlueprintSystem.Editor
       if (this.Name == newName)
         return;
       this.Name = newName;
-      EventHandler nameChanged = this.NameChanged;
-      if (nameChanged == null)
-        return;
-      nameChanged(this, EventArgs.Empty);
+      this.NameChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public virtual void BindVisualElement(VisualElement visualElement)
@@ -118,7 +115,7 @@ namespace Timberborn.BlueprintSystem.Editor
     protected BlueprintElement GetChild(string name)
     {
       // Throws unless exactly one child has this name.
-      return this.Children.Single<BlueprintElement>(child => child.Name == name);
+      return this.Children.Single(child => child.Name == name);
     }
 
     protected T GetParentRecursive<T>() where T : BlueprintElement

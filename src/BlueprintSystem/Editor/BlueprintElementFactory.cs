@@ -62,11 +62,11 @@ namespace Timberborn.BlueprintSystem.Editor
           return BlueprintElementFactory.CreateCustomElement(customEditorType);
         case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (System.Collections.Immutable.ImmutableArray<>):
           // The element is built for the item type, not the array type.
-          return BlueprintElementFactory.CreateGenericElement(type.GenericTypeArguments.First<Type>(), typeof (ArrayBlueprintElement<>));
+          return BlueprintElementFactory.CreateGenericElement(type.GenericTypeArguments.First(), typeof (ArrayBlueprintElement<>));
         case {} when type.IsEnum:
           return BlueprintElementFactory.CreateGenericElement(type, typeof (EnumBlueprintElement<>));
         case {} when type.IsGenericType && type.GetGenericTypeDefinition() == typeof (AssetRef<>):
-          return BlueprintElementFactory.CreateGenericElement(type.GenericTypeArguments.First<Type>(), typeof (AssetRefBlueprintElement<>));
+          return BlueprintElementFactory.CreateGenericElement(type.GenericTypeArguments.First(), typeof (AssetRefBlueprintElement<>));
         case {} when type.IsSerializable && !type.IsPrimitive && type != typeof (string):
           return BlueprintElementFactory.CreateGenericElement(type, typeof (ObjectBlueprintElement<>));
         default:
@@ -76,7 +76,7 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private static Dictionary<Type, Type> GetCustomEditorTypes()
     {
-      return AppDomain.CurrentDomain.GetAssemblies().SelectMany<Assembly, Type>(assembly => assembly.GetTypes()).Where<Type>(type => type.GetCustomAttribute(typeof (CustomBlueprintEditorAttribute)) != null).ToDictionary<Type, Type, Type>(type => type.GetCustomAttribute<CustomBlueprintEditorAttribute>().TargetType, type => type);
+      return AppDomain.CurrentDomain.GetAssemblies().SelectMany(assembly => assembly.GetTypes()).Where(type => type.GetCustomAttribute(typeof (CustomBlueprintEditorAttribute)) != null).ToDictionary(type => type.GetCustomAttribute<CustomBlueprintEditorAttribute>().TargetType, type => type);
     }
 
     /// <summary>

@@ -44,10 +44,10 @@ namespace Timberborn.BlueprintSystem.Editor
     {
       // For ".../Mods/X/Sub/a.blueprint.json", the manifest is looked up in ".../Mods/X".
       string[] segments = Path.GetFullPath(assetPath).Split(Path.DirectorySeparatorChar, StringSplitOptions.None);
-      int index = Array.IndexOf<string>(segments, UserFolderModsProvider.ModsDirectoryName);
+      int index = Array.IndexOf(segments, UserFolderModsProvider.ModsDirectoryName);
       if (index != -1 && segments.Length > index + 1)
       {
-        string path = string.Join<string>(Path.DirectorySeparatorChar, segments.Take<string>(index + 2));
+        string path = string.Join(Path.DirectorySeparatorChar, segments.Take(index + 2));
         ModManifest manifest;
         if (BlueprintImporter.ManifestLoader.TryLoadManifest(path, out manifest))
         {
