@@ -30,14 +30,14 @@ namespace Timberborn.BlueprintSystem.Editor
 
     public override void OnImportAsset(AssetImportContext ctx)
     {
-      string modBpContent = File.ReadAllText(ctx.assetPath);
-      string normalizedModBpPath = AssetPathHelper.NormalizeAssetPath(EditorAssetService.GetRelativePath(ctx.assetPath));
+      string content = File.ReadAllText(ctx.assetPath);
+      string normalizedPath = AssetPathHelper.NormalizeAssetPath(EditorAssetService.GetRelativePath(ctx.assetPath));
 
       // Files without an asset bundle name count as built-in content.
-      string modBpDeclaredModName = string.IsNullOrEmpty(this.assetBundleName) ? BlueprintImporter.BuiltInName : BlueprintImporter.GetModName(ctx.assetPath);
-      BlueprintAsset modBlueprintAsset = BlueprintAsset.Create(normalizedModBpPath, modBpContent, modBpDeclaredModName);
-      ctx.AddObjectToAsset("BlueprintAsset", modBlueprintAsset);
-      ctx.SetMainObject(modBlueprintAsset);
+      string modName = string.IsNullOrEmpty(this.assetBundleName) ? BlueprintImporter.BuiltInName : BlueprintImporter.GetModName(ctx.assetPath);
+      BlueprintAsset blueprintAsset = BlueprintAsset.Create(normalizedPath, content, modName);
+      ctx.AddObjectToAsset("BlueprintAsset", blueprintAsset);
+      ctx.SetMainObject(blueprintAsset);
     }
 
     private static string GetModName(string assetPath)
