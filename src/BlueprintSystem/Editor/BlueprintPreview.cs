@@ -1,12 +1,9 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using Timberborn.BlueprintSystem;
 using UnityEditor;
 using UnityEditor.SceneManagement;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Object = UnityEngine.Object;
 
 namespace Timberborn.BlueprintSystem.Editor;
 
@@ -35,7 +32,7 @@ internal class BlueprintPreview : PreviewSceneStage
     StageUtility.GoToStage(blueprintPreview, true);
     blueprintPreview._blueprintAsset = blueprintAsset;
     blueprintPreview._editor = editor;
-    blueprintPreview.RootObject = new GameObject(((Object) blueprintAsset).name)
+    blueprintPreview.RootObject = new GameObject(blueprintAsset.name)
     {
       hideFlags = HideFlags.NotEditable
     };
@@ -61,7 +58,7 @@ internal class BlueprintPreview : PreviewSceneStage
     };
   }
 
-  public bool IsShowingEditor(BlueprintEditor editor) => (Object) this._editor == (Object) editor;
+  public bool IsShowingEditor(BlueprintEditor editor) => this._editor == editor;
 
   protected override void OnCloseStage()
   {
@@ -71,7 +68,7 @@ internal class BlueprintPreview : PreviewSceneStage
 
   protected override GUIContent CreateHeaderContent()
   {
-    string text = (Object) this._blueprintAsset != (Object) null ? ((Object) this._blueprintAsset).name : "Missing Blueprint";
+    string text = this._blueprintAsset != null ? this._blueprintAsset.name : "Missing Blueprint";
     return new GUIContent(text);
   }
 
@@ -79,7 +76,7 @@ internal class BlueprintPreview : PreviewSceneStage
 
   private static SceneView GetSceneView()
   {
-    if ((Object) SceneView.lastActiveSceneView != (Object) null)
+    if (SceneView.lastActiveSceneView != null)
       return SceneView.lastActiveSceneView;
     SceneView window = EditorWindow.GetWindow<SceneView>();
     SetupSceneViewRendering(window);
@@ -101,8 +98,8 @@ internal class BlueprintPreview : PreviewSceneStage
   {
     Quaternion rotation = Quaternion.Euler(BlueprintPreview.IsoPitch, BlueprintPreview.IsoYaw, 0.0f);
     // Width and height are clamped to 1 so a collapsed window never divides by zero.
-    float num1 = Mathf.Max(((EditorWindow) sceneView).position.width, 1f);
-    float num2 = Mathf.Max(((EditorWindow) sceneView).position.height, 1f);
+    float num1 = Mathf.Max(sceneView.position.width, 1f);
+    float num2 = Mathf.Max(sceneView.position.height, 1f);
     float num3 = num1 / num2;
     Bounds rootObjectBounds = GetRootObjectBounds();
     float num4 = BlueprintPreview.LookAtMargin * Mathf.Max(rootObjectBounds.size.y * 0.5f, Mathf.Max(rootObjectBounds.size.x, rootObjectBounds.size.z) * 0.5f / Mathf.Max(num3, 1f / 10000f));
@@ -115,11 +112,11 @@ internal class BlueprintPreview : PreviewSceneStage
   /// </summary>
   private Bounds GetRootObjectBounds()
   {
-    MeshRenderer meshRenderer = ((IEnumerable<MeshRenderer>) RootObject.GetComponentsInChildren<MeshRenderer>()).OrderByDescending<MeshRenderer, float>((Func<MeshRenderer, float>) (renderer =>
+    MeshRenderer meshRenderer = RootObject.GetComponentsInChildren<MeshRenderer>().OrderByDescending(renderer =>
     {
-      Vector3 size = ((Renderer) renderer).bounds.size;
+      Vector3 size = renderer.bounds.size;
       return size.x * size.y * size.z;
-    })).FirstOrDefault<MeshRenderer>();
-    return (Object) meshRenderer != (Object) null ? ((Renderer) meshRenderer).bounds : new Bounds(RootObject.transform.position, Vector3.one * 2f);
+    }).FirstOrDefault();
+    return meshRenderer != null ? meshRenderer.bounds : new Bounds(RootObject.transform.position, Vector3.one * 2f);
   }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEditor;
 using UnityEditor.Overlays;
 using UnityEditor.SceneManagement;
@@ -22,15 +21,15 @@ public class BlueprintPreviewOverlay : Overlay
     _root = new VisualElement();
     VisualTreeAsset visualTreeAsset = Resources.Load<VisualTreeAsset>("UI/Views/Editor/BlueprintSystem/BlueprintPreviewOverlay");
     visualTreeAsset.CloneTree(_root);
-    _toggleContainer = _root.Q<VisualElement>("Content", (string) null);
-    BlueprintPreviewToggles.OnEntriesChanged -= new Action(RebuildToggles);
-    BlueprintPreviewToggles.OnEntriesChanged += new Action(RebuildToggles);
+    _toggleContainer = _root.Q<VisualElement>("Content");
+    BlueprintPreviewToggles.OnEntriesChanged -= RebuildToggles;
+    BlueprintPreviewToggles.OnEntriesChanged += RebuildToggles;
     return _root;
   }
 
   public override void OnWillBeDestroyed()
   {
-    BlueprintPreviewToggles.OnEntriesChanged -= new Action(RebuildToggles);
+    BlueprintPreviewToggles.OnEntriesChanged -= RebuildToggles;
     base.OnWillBeDestroyed();
   }
 

@@ -26,7 +26,7 @@ public static class BlueprintPreviewToggles
     }
     BlueprintPreviewToggle previewToggle1 = BlueprintPreviewToggle.Create(label);
     BlueprintPreviewToggles.PreviewToggles.Add(previewToggle1);
-    BlueprintPreviewToggles.PreviewToggles.Sort((Comparison<BlueprintPreviewToggle>) ((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal)));
+    BlueprintPreviewToggles.PreviewToggles.Sort((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal));
     Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
     if (onEntriesChanged != null)
       onEntriesChanged();
@@ -45,5 +45,5 @@ public static class BlueprintPreviewToggles
     onEntriesChanged();
   }
 
-  public static ReadOnlyList<BlueprintPreviewToggle> Toggles => BlueprintPreviewToggles.PreviewToggles.AsReadOnlyList<BlueprintPreviewToggle>();
+  public static ReadOnlyList<BlueprintPreviewToggle> Toggles => BlueprintPreviewToggles.PreviewToggles.AsReadOnlyList();
 }

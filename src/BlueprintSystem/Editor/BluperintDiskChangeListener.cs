@@ -23,11 +23,11 @@ internal class BluperintDiskChangeListener : AssetPostprocessor
       if (path.EndsWith(BlueprintAsset.FullExtension))
       {
         BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(path);
-        if ((UnityEngine.Object) asset != (UnityEngine.Object) null)
+        if (asset != null)
         {
           EventHandler<BlueprintAsset> blueprintChanged = BluperintDiskChangeListener.BlueprintChanged;
           if (blueprintChanged != null)
-            blueprintChanged((object) null, asset);
+            blueprintChanged(null, asset);
         }
       }
     }

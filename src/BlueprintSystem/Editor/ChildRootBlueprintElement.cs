@@ -1,4 +1,3 @@
-using System;
 using Timberborn.CoreUI;
 using UnityEditor;
 using UnityEngine;
@@ -45,12 +44,12 @@ internal class ChildRootBlueprintElement : RootBlueprintElement
   protected override VisualElement CreateParentVisualElement()
   {
     string childPath = "UI/Views/Editor/BlueprintSystem/ChildBlueprintElementHeader";
-    this._foldout = FoldoutExtensions.Create((BlueprintElement) this, this.Name, true, childPath);
-    ((VisualElement) ((VisualElement) this._foldout).Q<Label>((string) null, (string) null)).ToggleDisplayStyle(false);
-    ((VisualElement) this._foldout).Q<Button>("RemoveButton", (string) null).RegisterCallback<ClickEvent>((EventCallback<ClickEvent>) (_ => this.Remove()));
+    this._foldout = FoldoutExtensions.Create(this, this.Name, true, childPath);
+    this._foldout.Q<Label>().ToggleDisplayStyle(false);
+    this._foldout.Q<Button>("RemoveButton").RegisterCallback<ClickEvent>(_ => this.Remove());
     this.SetupNameField();
     this.SetupVisibilityToggle();
-    return (VisualElement) this._foldout;
+    return this._foldout;
   }
 
   protected override void OnRemoved()
@@ -58,38 +57,38 @@ internal class ChildRootBlueprintElement : RootBlueprintElement
     Foldout foldout = this._foldout;
     if (foldout == null)
       return;
-    ((VisualElement) foldout).RemoveFromHierarchy();
+    foldout.RemoveFromHierarchy();
   }
 
   private void SetupNameField()
   {
     // Renaming changes the preview object name, so the preview is rebuilt.
-    this.NameChanged += (EventHandler) ((_, __) => this.RequestPreviewRebuild());
-    this.NameField = ((VisualElement) this._foldout).Q<TextField>("NameField", (string) null);
-    ((BaseField<string>) this.NameField).value = this.Name;
-    ((VisualElement) this.NameField).SetEnabled(this.Parent is ChildrenRootWrapperBlueprintElement);
-    ((VisualElement) this.NameField).RegisterCallback<FocusOutEvent>((EventCallback<FocusOutEvent>) (_ =>
+    this.NameChanged += (_, __) => this.RequestPreviewRebuild();
+    this.NameField = this._foldout.Q<TextField>("NameField");
+    this.NameField.value = this.Name;
+    this.NameField.SetEnabled(this.Parent is ChildrenRootWrapperBlueprintElement);
+    this.NameField.RegisterCallback<FocusOutEvent>(_ =>
     {
       // Invalid or duplicate names revert the field to the current name instead of renaming.
-      if (((ChildrenRootWrapperBlueprintElement) (object) this.Parent).IsChildNameValid(this.NameField.value))
+      if (((ChildrenRootWrapperBlueprintElement) this.Parent).IsChildNameValid(this.NameField.value))
       {
         this.Rename(this.NameField.value);
         this.OnChildChanged();
       }
       else
         this.NameField.SetValueWithoutNotify(this.Name);
-    }));
+    });
   }
 
   private void SetupVisibilityToggle()
   {
-    this._visibilityToggle = ((VisualElement) this._foldout).Q<Toggle>("VisibilityToggle", (string) null);
-    ((BaseField<bool>) this._visibilityToggle).value = EditorPrefs.GetBool(this.GetVisibilityToggleKey(), true);
-    ((BaseField<bool>) this._visibilityToggle).RegisterValueChangedCallback((EventCallback<ChangeEvent<bool>>) (evt =>
+    this._visibilityToggle = this._foldout.Q<Toggle>("VisibilityToggle");
+    this._visibilityToggle.value = EditorPrefs.GetBool(this.GetVisibilityToggleKey(), true);
+    this._visibilityToggle.RegisterValueChangedCallback(evt =>
     {
       EditorPrefs.SetBool(this.GetVisibilityToggleKey(), evt.newValue);
       SceneView.RepaintAll();
-    }));
+    });
   }
 
   /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
@@ -19,7 +18,7 @@ public class ChildrenRootWrapperBlueprintElement : ObjectBlueprintElement<Immuta
   /// </summary>
   public bool IsChildNameValid(string name)
   {
-    return !string.IsNullOrEmpty(name) && !this.Value.Any<Blueprint>((Func<Blueprint, bool>) (blueprint => blueprint.Name == name));
+    return !string.IsNullOrEmpty(name) && !this.Value.Any(blueprint => blueprint.Name == name);
   }
 
   public override VisualElement CreateVisualElement()
@@ -38,8 +37,8 @@ public class ChildrenRootWrapperBlueprintElement : ObjectBlueprintElement<Immuta
     {
       List<Blueprint> blueprintList = new List<Blueprint>();
       foreach (BlueprintElement child in this.Children)
-        blueprintList.Add(((ValueBlueprintElement<Blueprint>) (object) child).Value);
-      this.SetValueWithoutNotifyingSelf(((IEnumerable<Blueprint>) blueprintList).ToImmutableArray<Blueprint>());
+        blueprintList.Add(((ValueBlueprintElement<Blueprint>) child).Value);
+      this.SetValueWithoutNotifyingSelf(blueprintList.ToImmutableArray());
     }
     else
       this.Remove();
@@ -68,7 +67,7 @@ public class ChildrenRootWrapperBlueprintElement : ObjectBlueprintElement<Immuta
     while (enumerator.MoveNext())
     {
       Blueprint current = enumerator.Current;
-      BlueprintElementFactory.Create(typeof (Blueprint), (object) current, current.Name, (BlueprintElement) this);
+      BlueprintElementFactory.Create(typeof (Blueprint), current, current.Name, this);
     }
   }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEditor;
 using UnityEditor.IMGUI.Controls;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace Timberborn.BlueprintSystem.Editor;
 
@@ -46,10 +45,10 @@ internal class ComponentSpecDropdown : AdvancedDropdown
   protected override AdvancedDropdownItem BuildRoot()
   {
     AdvancedDropdownItem root = new AdvancedDropdownItem("Select ComponentSpec");
-    foreach (IGrouping<string, Type> source in Enumerable.OrderBy<IGrouping<string, Type>, string>(Enumerable.GroupBy<Type, string>(ComponentSpecDropdown.GetAllSpecs(), (Func<Type, string>) (t => t.Namespace ?? ComponentSpecDropdown.GlobalNamespace)), (Func<IGrouping<string, Type>, string>) (g => g.Key)))
+    foreach (IGrouping<string, Type> source in Enumerable.OrderBy(Enumerable.GroupBy(ComponentSpecDropdown.GetAllSpecs(), t => t.Namespace ?? ComponentSpecDropdown.GlobalNamespace), g => g.Key))
     {
       AdvancedDropdownItem dropdownItem = ComponentSpecDropdown.SplitNamespacePath(root, source.Key);
-      foreach (Type type in (IEnumerable<Type>) source)
+      foreach (Type type in source)
       {
         string str = type.Namespace != null ? "(" + type.Namespace.Replace("Timberborn.", "") + ")" : ComponentSpecDropdown.GlobalNamespace;
         AdvancedDropdownItem child = new AdvancedDropdownItem(type.Name + " " + str)
@@ -73,7 +72,7 @@ internal class ComponentSpecDropdown : AdvancedDropdown
     onPicked(type);
   }
 
-  private static IEnumerable<Type> GetAllSpecs() => Enumerable.Where<Type>((IEnumerable<Type>) TypeCache.GetTypesDerivedFrom<ComponentSpec>(), (Func<Type, bool>) (t => t.IsClass && !t.IsAbstract && !t.IsGenericType));
+  private static IEnumerable<Type> GetAllSpecs() => Enumerable.Where(TypeCache.GetTypesDerivedFrom<ComponentSpec>(), t => t.IsClass && !t.IsAbstract && !t.IsGenericType);
 
   /// <summary>
   /// Walks or creates one node per dot-separated part; "A.B.C" yields A &gt; B &gt; C and reuses
@@ -87,7 +86,7 @@ internal class ComponentSpecDropdown : AdvancedDropdown
     AdvancedDropdownItem advancedDropdownItem = root;
     foreach (string part in strArray)
     {
-      AdvancedDropdownItem target = Enumerable.FirstOrDefault<AdvancedDropdownItem>((IEnumerable<AdvancedDropdownItem>) advancedDropdownItem.children, (Func<AdvancedDropdownItem, bool>) (c => c.name == part));
+      AdvancedDropdownItem target = Enumerable.FirstOrDefault(advancedDropdownItem.children, c => c.name == part);
       if (target == null)
       {
         target = new AdvancedDropdownItem(part);

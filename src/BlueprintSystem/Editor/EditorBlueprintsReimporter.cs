@@ -1,10 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEditor;
 using UnityEditor.Build.Profile;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace Timberborn.BlueprintSystem.Editor;
 
@@ -20,7 +17,7 @@ internal static class EditorBlueprintsReimporter
   public static void ReimportIfStale()
   {
     // No active profile is stored as an empty string.
-    string name = ((Object) BuildProfile.GetActiveBuildProfile())?.name ?? string.Empty;
+    string name = BuildProfile.GetActiveBuildProfile()?.name ?? string.Empty;
     string @string = EditorPrefs.GetString(EditorBlueprintsReimporter.BuildProfileKey, string.Empty);
     if (name == @string)
       return;
@@ -32,7 +29,7 @@ internal static class EditorBlueprintsReimporter
   private static void Reimport()
   {
     // Only blueprints under Assets/Editor/Resources/ are force-reimported.
-    foreach (string asset in ((IEnumerable<string>) AssetDatabase.FindAssets("t:BlueprintAsset")).Select<string, string>(new Func<string, string>(AssetDatabase.GUIDToAssetPath)).Where<string>((Func<string, bool>) (path => path.StartsWith("Assets/Editor/Resources/"))))
+    foreach (string asset in AssetDatabase.FindAssets("t:BlueprintAsset").Select(AssetDatabase.GUIDToAssetPath).Where(path => path.StartsWith("Assets/Editor/Resources/")))
       AssetDatabase.ImportAsset(asset, ImportAssetOptions.ForceUpdate);
     AssetDatabase.Refresh();
   }

@@ -13,20 +13,20 @@ internal class EnumBlueprintElement<T> : ValueBlueprintElement<T> where T : Enum
 {
   public override object GetSerializableValue()
   {
-    return PrimitiveTypeSerialization.Serialize((object) this.Value);
+    return PrimitiveTypeSerialization.Serialize(this.Value);
   }
 
   public override VisualElement CreateVisualElement()
   {
     T obj = this.Value;
-    BaseField<Enum> field = !typeof (T).IsDefined(typeof (FlagsAttribute), false) ? (BaseField<Enum>) new EnumField((Enum) obj) : (BaseField<Enum>) new EnumFlagsField((Enum) obj);
+    BaseField<Enum> field = !typeof (T).IsDefined(typeof (FlagsAttribute), false) ? new EnumField(obj) : new EnumFlagsField(obj);
     field.label = ObjectNames.NicifyVariableName(this.Name);
-    ((VisualElement) field.Q<Label>((string) null, (string) null)).AddToClassList(BlueprintElement.LabelClass);
+    field.Q<Label>().AddToClassList(BlueprintElement.LabelClass);
     // Label and value follow later renames and value changes from code.
-    this.NameChanged += (EventHandler) ((_, __) => field.label = ObjectNames.NicifyVariableName(this.Name));
-    this.ValueChanged += (EventHandler) ((_, __) => field.value = (Enum) this.Value);
-    field.RegisterValueChangedCallback((EventCallback<ChangeEvent<Enum>>) (evt => this.SetValue((T) (object) evt.newValue)));
-    return (VisualElement) field;
+    this.NameChanged += (_, __) => field.label = ObjectNames.NicifyVariableName(this.Name);
+    this.ValueChanged += (_, __) => field.value = this.Value;
+    field.RegisterValueChangedCallback(evt => this.SetValue((T) evt.newValue));
+    return field;
   }
 
   /// <summary>
@@ -38,11 +38,11 @@ internal class EnumBlueprintElement<T> : ValueBlueprintElement<T> where T : Enum
     if (visualElement is BaseField<Enum> field)
     {
       if (field is EnumFlagsField enumFlagsField)
-        enumFlagsField.Init((Enum) this.Value, false);
+        enumFlagsField.Init(this.Value, false);
       else if (field is EnumField enumField)
-        enumField.Init((Enum) this.Value);
-      this.ValueChanged += (EventHandler) ((_, __) => field.value = (Enum) this.Value);
-      field.RegisterValueChangedCallback((EventCallback<ChangeEvent<Enum>>) (evt => this.SetValue((T) (object) evt.newValue)));
+        enumField.Init(this.Value);
+      this.ValueChanged += (_, __) => field.value = this.Value;
+      field.RegisterValueChangedCallback(evt => this.SetValue((T) evt.newValue));
     }
     else
       throw new NotSupportedException("Binding visual element is not supported for " + this.GetType().Name + ".");

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEditor;
 using UnityEngine;
@@ -26,7 +25,7 @@ public static class FoldoutExtensions
   {
     Foldout foldout = FoldoutExtensions.Create(owner, name, defaultValue);
     VisualTreeAsset visualTreeAsset = Resources.Load<VisualTreeAsset>(childPath);
-    visualTreeAsset.CloneTree(((VisualElement) ((VisualElement) foldout).Q<Toggle>((string) null, (string) null)).hierarchy.Children().First<VisualElement>());
+    visualTreeAsset.CloneTree(foldout.Q<Toggle>().hierarchy.Children().First());
     return foldout;
   }
 
@@ -44,19 +43,19 @@ public static class FoldoutExtensions
   public static void Setup(this Foldout foldout, string path, bool defaultValue = true)
   {
     foldout.value = EditorPrefs.GetBool(path, defaultValue);
-    ((BaseField<bool>) ((VisualElement) foldout).Q<Toggle>((string) null, (string) null)).RegisterValueChangedCallback((EventCallback<ChangeEvent<bool>>) (evt => EditorPrefs.SetBool(path, evt.newValue)));
+    foldout.Q<Toggle>().RegisterValueChangedCallback(evt => EditorPrefs.SetBool(path, evt.newValue));
   }
 
   private static void AddFoldoutClasses(this Foldout foldout, BlueprintElement owner)
   {
-    ((VisualElement) foldout).AddToClassList(FoldoutExtensions.BaseFoldoutClass);
+    foldout.AddToClassList(FoldoutExtensions.BaseFoldoutClass);
     if (owner is RootBlueprintElement)
-      ((VisualElement) foldout).AddToClassList(owner.GetDepth() / 2 % 2 == 0 ? FoldoutExtensions.EvenFoldoutClass : FoldoutExtensions.OddFoldoutClass);
+      foldout.AddToClassList(owner.GetDepth() / 2 % 2 == 0 ? FoldoutExtensions.EvenFoldoutClass : FoldoutExtensions.OddFoldoutClass);
     else
     {
       if (!FoldoutExtensions.IsComponentSpec(owner.GetType()))
         return;
-      ((VisualElement) foldout).AddToClassList(FoldoutExtensions.SpecFoldoutClass);
+      foldout.AddToClassList(FoldoutExtensions.SpecFoldoutClass);
     }
   }
 
@@ -69,7 +68,7 @@ public static class FoldoutExtensions
     if ((object) type == null || type == typeof (object))
       return false;
     if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof (ObjectBlueprintElement<>))
-      return typeof (ComponentSpec).IsAssignableFrom(((IEnumerable<Type>) type.GetGenericArguments()).Single<Type>());
+      return typeof (ComponentSpec).IsAssignableFrom(type.GetGenericArguments().Single());
     return FoldoutExtensions.IsComponentSpec(type.BaseType);
   }
 }
