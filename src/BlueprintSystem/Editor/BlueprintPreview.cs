@@ -98,12 +98,12 @@ internal class BlueprintPreview : PreviewSceneStage
   {
     Quaternion rotation = Quaternion.Euler(BlueprintPreview.IsoPitch, BlueprintPreview.IsoYaw, 0.0f);
     // Width and height are clamped to 1 so a collapsed window never divides by zero.
-    float num1 = Mathf.Max(sceneView.position.width, 1f);
-    float num2 = Mathf.Max(sceneView.position.height, 1f);
-    float num3 = num1 / num2;
+    float width = Mathf.Max(sceneView.position.width, 1f);
+    float height = Mathf.Max(sceneView.position.height, 1f);
+    float aspect = width / height;
     Bounds rootObjectBounds = GetRootObjectBounds();
-    float num4 = BlueprintPreview.LookAtMargin * Mathf.Max(rootObjectBounds.size.y * 0.5f, Mathf.Max(rootObjectBounds.size.x, rootObjectBounds.size.z) * 0.5f / Mathf.Max(num3, 1f / 10000f));
-    sceneView.LookAt(rootObjectBounds.center, rotation, num4);
+    float distance = BlueprintPreview.LookAtMargin * Mathf.Max(rootObjectBounds.size.y * 0.5f, Mathf.Max(rootObjectBounds.size.x, rootObjectBounds.size.z) * 0.5f / Mathf.Max(aspect, 1f / 10000f));
+    sceneView.LookAt(rootObjectBounds.center, rotation, distance);
   }
 
   /// <summary>

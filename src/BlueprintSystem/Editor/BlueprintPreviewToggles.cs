@@ -24,13 +24,13 @@ public static class BlueprintPreviewToggles
       if (previewToggle.Label == label)
         return previewToggle.Value;
     }
-    BlueprintPreviewToggle previewToggle1 = BlueprintPreviewToggle.Create(label);
-    BlueprintPreviewToggles.PreviewToggles.Add(previewToggle1);
+    BlueprintPreviewToggle newToggle = BlueprintPreviewToggle.Create(label);
+    BlueprintPreviewToggles.PreviewToggles.Add(newToggle);
     BlueprintPreviewToggles.PreviewToggles.Sort((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal));
     Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
     if (onEntriesChanged != null)
       onEntriesChanged();
-    return previewToggle1.Value;
+    return newToggle.Value;
   }
 
   /// <summary>

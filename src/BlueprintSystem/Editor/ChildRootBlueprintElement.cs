@@ -43,8 +43,8 @@ internal class ChildRootBlueprintElement : RootBlueprintElement
 
   protected override VisualElement CreateParentVisualElement()
   {
-    string childPath = "UI/Views/Editor/BlueprintSystem/ChildBlueprintElementHeader";
-    this._foldout = FoldoutExtensions.Create(this, this.Name, true, childPath);
+    string templatePath = "UI/Views/Editor/BlueprintSystem/ChildBlueprintElementHeader";
+    this._foldout = FoldoutExtensions.Create(this, this.Name, true, templatePath);
     this._foldout.Q<Label>().ToggleDisplayStyle(false);
     this._foldout.Q<Button>("RemoveButton").RegisterCallback<ClickEvent>(_ => this.Remove());
     this.SetupNameField();

@@ -45,13 +45,13 @@ internal class ComponentSpecDropdown : AdvancedDropdown
   protected override AdvancedDropdownItem BuildRoot()
   {
     AdvancedDropdownItem root = new AdvancedDropdownItem("Select ComponentSpec");
-    foreach (IGrouping<string, Type> source in Enumerable.OrderBy(Enumerable.GroupBy(ComponentSpecDropdown.GetAllSpecs(), t => t.Namespace ?? ComponentSpecDropdown.GlobalNamespace), g => g.Key))
+    foreach (IGrouping<string, Type> group in Enumerable.OrderBy(Enumerable.GroupBy(ComponentSpecDropdown.GetAllSpecs(), t => t.Namespace ?? ComponentSpecDropdown.GlobalNamespace), g => g.Key))
     {
-      AdvancedDropdownItem dropdownItem = ComponentSpecDropdown.SplitNamespacePath(root, source.Key);
-      foreach (Type type in source)
+      AdvancedDropdownItem dropdownItem = ComponentSpecDropdown.SplitNamespacePath(root, group.Key);
+      foreach (Type type in group)
       {
-        string str = type.Namespace != null ? "(" + type.Namespace.Replace("Timberborn.", "") + ")" : ComponentSpecDropdown.GlobalNamespace;
-        AdvancedDropdownItem child = new AdvancedDropdownItem(type.Name + " " + str)
+        string namespaceLabel = type.Namespace != null ? "(" + type.Namespace.Replace("Timberborn.", "") + ")" : ComponentSpecDropdown.GlobalNamespace;
+        AdvancedDropdownItem child = new AdvancedDropdownItem(type.Name + " " + namespaceLabel)
         {
           icon = ComponentSpecDropdown.ScriptIcon
         };

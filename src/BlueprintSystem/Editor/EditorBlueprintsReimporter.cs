@@ -18,8 +18,8 @@ internal static class EditorBlueprintsReimporter
   {
     // No active profile is stored as an empty string.
     string name = BuildProfile.GetActiveBuildProfile()?.name ?? string.Empty;
-    string @string = EditorPrefs.GetString(EditorBlueprintsReimporter.BuildProfileKey, string.Empty);
-    if (name == @string)
+    string storedName = EditorPrefs.GetString(EditorBlueprintsReimporter.BuildProfileKey, string.Empty);
+    if (name == storedName)
       return;
     EditorBlueprintsReimporter.Reimport();
     // Stored after the reimport so a failure during it retries on the next reload.
@@ -29,8 +29,8 @@ internal static class EditorBlueprintsReimporter
   private static void Reimport()
   {
     // Only blueprints under Assets/Editor/Resources/ are force-reimported.
-    foreach (string asset in AssetDatabase.FindAssets("t:BlueprintAsset").Select(AssetDatabase.GUIDToAssetPath).Where(path => path.StartsWith("Assets/Editor/Resources/")))
-      AssetDatabase.ImportAsset(asset, ImportAssetOptions.ForceUpdate);
+    foreach (string assetPath in AssetDatabase.FindAssets("t:BlueprintAsset").Select(AssetDatabase.GUIDToAssetPath).Where(path => path.StartsWith("Assets/Editor/Resources/")))
+      AssetDatabase.ImportAsset(assetPath, ImportAssetOptions.ForceUpdate);
     AssetDatabase.Refresh();
   }
 }

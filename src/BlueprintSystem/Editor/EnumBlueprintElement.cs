@@ -18,8 +18,8 @@ internal class EnumBlueprintElement<T> : ValueBlueprintElement<T> where T : Enum
 
   public override VisualElement CreateVisualElement()
   {
-    T obj = this.Value;
-    BaseField<Enum> field = !typeof (T).IsDefined(typeof (FlagsAttribute), false) ? new EnumField(obj) : new EnumFlagsField(obj);
+    T value = this.Value;
+    BaseField<Enum> field = !typeof (T).IsDefined(typeof (FlagsAttribute), false) ? new EnumField(value) : new EnumFlagsField(value);
     field.label = ObjectNames.NicifyVariableName(this.Name);
     field.Q<Label>().AddToClassList(BlueprintElement.LabelClass);
     // Label and value follow later renames and value changes from code.

@@ -21,10 +21,10 @@ public static class FoldoutExtensions
     BlueprintElement owner,
     string name,
     bool defaultValue,
-    string childPath)
+    string templatePath)
   {
     Foldout foldout = FoldoutExtensions.Create(owner, name, defaultValue);
-    VisualTreeAsset visualTreeAsset = Resources.Load<VisualTreeAsset>(childPath);
+    VisualTreeAsset visualTreeAsset = Resources.Load<VisualTreeAsset>(templatePath);
     visualTreeAsset.CloneTree(foldout.Q<Toggle>().hierarchy.Children().First());
     return foldout;
   }

@@ -42,10 +42,10 @@ namespace Timberborn.BlueprintSystem.Editor
       // text typed into the spec element is saved as it stands.
       if (string.IsNullOrEmpty(_originalJson))
       {
-        string s = ((SerializedObject)((NestedBlueprintSpecElement)Children.Single()).GetBaseSerializableValue()).Get<string>(NestedBlueprintSpec.ModificationKey);
-        if (!String.IsNullOrEmpty(s))
+        string rawModification = ((SerializedObject)((NestedBlueprintSpecElement)Children.Single()).GetBaseSerializableValue()).Get<string>(NestedBlueprintSpec.ModificationKey);
+        if (!String.IsNullOrEmpty(rawModification))
         {
-          SerializedObject modification = SerializedObjectReaderWriter.ReadJson(s);
+          SerializedObject modification = SerializedObjectReaderWriter.ReadJson(rawModification);
           result.Set(NestedBlueprintSpec.ModificationKey, modification);
         }
       }
