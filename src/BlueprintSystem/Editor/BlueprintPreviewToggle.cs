@@ -24,8 +24,7 @@ public class BlueprintPreviewToggle
   public static BlueprintPreviewToggle Create(string label)
   {
     string key = BlueprintPreviewToggle.KeyPrefix + label;
-    bool flag = EditorPrefs.GetBool(key, true);
-    return new BlueprintPreviewToggle(label, flag, key);
+    return new BlueprintPreviewToggle(label, EditorPrefs.GetBool(key, true), key);
   }
 
   public bool Value

@@ -27,9 +27,7 @@ public static class BlueprintPreviewToggles
     BlueprintPreviewToggle newToggle = BlueprintPreviewToggle.Create(label);
     BlueprintPreviewToggles.PreviewToggles.Add(newToggle);
     BlueprintPreviewToggles.PreviewToggles.Sort((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal));
-    Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
-    if (onEntriesChanged != null)
-      onEntriesChanged();
+    BlueprintPreviewToggles.OnEntriesChanged?.Invoke();
     return newToggle.Value;
   }
 
@@ -39,10 +37,7 @@ public static class BlueprintPreviewToggles
   public static void Clear()
   {
     BlueprintPreviewToggles.PreviewToggles.Clear();
-    Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
-    if (onEntriesChanged == null)
-      return;
-    onEntriesChanged();
+    BlueprintPreviewToggles.OnEntriesChanged?.Invoke();
   }
 
   public static ReadOnlyList<BlueprintPreviewToggle> Toggles => BlueprintPreviewToggles.PreviewToggles.AsReadOnlyList();

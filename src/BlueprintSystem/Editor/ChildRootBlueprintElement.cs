@@ -54,10 +54,7 @@ internal class ChildRootBlueprintElement : RootBlueprintElement
 
   protected override void OnRemoved()
   {
-    Foldout foldout = this._foldout;
-    if (foldout == null)
-      return;
-    foldout.RemoveFromHierarchy();
+    this._foldout?.RemoveFromHierarchy();
   }
 
   private void SetupNameField()

@@ -50,10 +50,7 @@ public class ChildrenRootWrapperBlueprintElement : ObjectBlueprintElement<Immuta
 
   protected override void OnRemoved()
   {
-    VisualElement visualElement = this._root;
-    if (visualElement == null)
-      return;
-    visualElement.RemoveFromHierarchy();
+    this._root?.RemoveFromHierarchy();
   }
 
   /// <summary>
@@ -63,11 +60,7 @@ public class ChildrenRootWrapperBlueprintElement : ObjectBlueprintElement<Immuta
   private void RecreateChildren()
   {
     this.Children.Clear();
-    ImmutableArray<Blueprint>.Enumerator enumerator = this.Value.GetEnumerator();
-    while (enumerator.MoveNext())
-    {
-      Blueprint current = enumerator.Current;
-      BlueprintElementFactory.Create(typeof (Blueprint), current, current.Name, this);
-    }
+    foreach (Blueprint blueprint in this.Value)
+      BlueprintElementFactory.Create(typeof (Blueprint), blueprint, blueprint.Name, this);
   }
 }

@@ -66,10 +66,7 @@ internal class ComponentSpecDropdown : AdvancedDropdown
   protected override void ItemSelected(AdvancedDropdownItem item)
   {
     Type type = this._itemToTypeMap[item];
-    Action<Type> onPicked = this._onPicked;
-    if (onPicked == null)
-      return;
-    onPicked(type);
+    this._onPicked?.Invoke(type);
   }
 
   private static IEnumerable<Type> GetAllSpecs() => Enumerable.Where(TypeCache.GetTypesDerivedFrom<ComponentSpec>(), t => t.IsClass && !t.IsAbstract && !t.IsGenericType);
@@ -82,9 +79,8 @@ internal class ComponentSpecDropdown : AdvancedDropdown
     AdvancedDropdownItem root,
     string namespaceName)
   {
-    string[] strArray = namespaceName.Split('.');
     AdvancedDropdownItem advancedDropdownItem = root;
-    foreach (string part in strArray)
+    foreach (string part in namespaceName.Split('.'))
     {
       AdvancedDropdownItem target = Enumerable.FirstOrDefault(advancedDropdownItem.children, c => c.name == part);
       if (target == null)
