@@ -25,9 +25,7 @@ internal class BluperintDiskChangeListener : AssetPostprocessor
         BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(path);
         if (asset != null)
         {
-          EventHandler<BlueprintAsset> blueprintChanged = BluperintDiskChangeListener.BlueprintChanged;
-          if (blueprintChanged != null)
-            blueprintChanged(null, asset);
+          BluperintDiskChangeListener.BlueprintChanged?.Invoke(null, asset);
         }
       }
     }
