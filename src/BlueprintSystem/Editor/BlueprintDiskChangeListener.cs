@@ -23,11 +23,9 @@ internal class BlueprintDiskChangeListener : AssetPostprocessor
       if (path.EndsWith(BlueprintAsset.FullExtension))
       {
         BlueprintAsset asset = AssetDatabase.LoadAssetAtPath<BlueprintAsset>(path);
-        if ((UnityEngine.Object) asset != (UnityEngine.Object) null)
+        if (asset != null)
         {
-          EventHandler<BlueprintAsset> blueprintChanged = BlueprintDiskChangeListener.BlueprintChanged;
-          if (blueprintChanged != null)
-            blueprintChanged((object) null, asset);
+          BlueprintDiskChangeListener.BlueprintChanged?.Invoke(null, asset);
         }
       }
     }

@@ -24,13 +24,11 @@ public static class BlueprintPreviewToggles
       if (previewToggle.Label == label)
         return previewToggle.Value;
     }
-    BlueprintPreviewToggle previewToggle1 = BlueprintPreviewToggle.Create(label);
-    BlueprintPreviewToggles.PreviewToggles.Add(previewToggle1);
-    BlueprintPreviewToggles.PreviewToggles.Sort((Comparison<BlueprintPreviewToggle>) ((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal)));
-    Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
-    if (onEntriesChanged != null)
-      onEntriesChanged();
-    return previewToggle1.Value;
+    BlueprintPreviewToggle newToggle = BlueprintPreviewToggle.Create(label);
+    BlueprintPreviewToggles.PreviewToggles.Add(newToggle);
+    BlueprintPreviewToggles.PreviewToggles.Sort((a, b) => string.Compare(a.Label, b.Label, StringComparison.Ordinal));
+    BlueprintPreviewToggles.OnEntriesChanged?.Invoke();
+    return newToggle.Value;
   }
 
   /// <summary>
@@ -39,11 +37,8 @@ public static class BlueprintPreviewToggles
   public static void Clear()
   {
     BlueprintPreviewToggles.PreviewToggles.Clear();
-    Action onEntriesChanged = BlueprintPreviewToggles.OnEntriesChanged;
-    if (onEntriesChanged == null)
-      return;
-    onEntriesChanged();
+    BlueprintPreviewToggles.OnEntriesChanged?.Invoke();
   }
 
-  public static ReadOnlyList<BlueprintPreviewToggle> Toggles => BlueprintPreviewToggles.PreviewToggles.AsReadOnlyList<BlueprintPreviewToggle>();
+  public static ReadOnlyList<BlueprintPreviewToggle> Toggles => BlueprintPreviewToggles.PreviewToggles.AsReadOnlyList();
 }

@@ -1,10 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEditor;
 using UnityEditor.Build.Profile;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 namespace Timberborn.BlueprintSystem.Editor;
 
@@ -20,9 +17,9 @@ internal static class EditorBlueprintsReimporter
   public static void ReimportIfStale()
   {
     // No active profile is stored as an empty string.
-    string name = ((Object) BuildProfile.GetActiveBuildProfile())?.name ?? string.Empty;
-    string @string = EditorPrefs.GetString(EditorBlueprintsReimporter.BuildProfileKey, string.Empty);
-    if (name == @string)
+    string name = BuildProfile.GetActiveBuildProfile()?.name ?? string.Empty;
+    string storedName = EditorPrefs.GetString(EditorBlueprintsReimporter.BuildProfileKey, string.Empty);
+    if (name == storedName)
       return;
     EditorBlueprintsReimporter.Reimport();
     // Stored after the reimport so a failure during it retries on the next reload.
@@ -32,8 +29,8 @@ internal static class EditorBlueprintsReimporter
   private static void Reimport()
   {
     // Only blueprints under Assets/Editor/Resources/ are force-reimported.
-    foreach (string asset in ((IEnumerable<string>) AssetDatabase.FindAssets("t:BlueprintAsset")).Select<string, string>(new Func<string, string>(AssetDatabase.GUIDToAssetPath)).Where<string>((Func<string, bool>) (path => path.StartsWith("Assets/Editor/Resources/"))))
-      AssetDatabase.ImportAsset(asset, ImportAssetOptions.ForceUpdate);
+    foreach (string assetPath in AssetDatabase.FindAssets("t:BlueprintAsset").Select(AssetDatabase.GUIDToAssetPath).Where(path => path.StartsWith("Assets/Editor/Resources/")))
+      AssetDatabase.ImportAsset(assetPath, ImportAssetOptions.ForceUpdate);
     AssetDatabase.Refresh();
   }
 }
