@@ -151,7 +151,7 @@ namespace Timberborn.BlueprintSystem.Editor
 
     private T GetChildRecursive<T>() where T : BlueprintElement
     {
-      if ((this as T) != null)
+      if (this is T)
         return (T) this;
       foreach (BlueprintElement child in this.Children)
       {
